@@ -52,6 +52,9 @@ namespace ZalneZa.MobilityMonitoring
         DbCleaning,
         DbCleaningError,
         Observation,
-        ObservationError
+        ObservationError,
+        Data,
+        ShowCommentOverview,
+        Notice
     }
 }

@@ -1,4 +1,3 @@
-using ZalneZa.MobilityMonitoring.Commands.AppCommands;
 using ZalneZa.MobilityMonitoring.MonitoringFileImport;
 using ZalneZa.MobilityMonitoring.UnassignedFiles;
 using ZalneZa.MobilityMonitoring.Window;
@@ -15,6 +14,8 @@ using System.Collections.ObjectModel;
 
 namespace ZalneZa.MobilityMonitoring.Controls
 {
+    using static ZalneZa.MobilityMonitoring.Commands.AppCommands;
+
     /// <summary>
     /// Interaction logic for AssignUnAssignedFilesWindow.xaml
     /// </summary>

@@ -1,4 +1,3 @@
-using ZalneZa.MobilityMonitoring.Commands.AppCommands;
 using ZalneZa.MobilityMonitoring.Commands.Logical;
 using ZalneZa.MobilityMonitoring.Controls.UIHelpers;
 using ZalneZa.MobilityMonitoring.MMStringLib;
@@ -9,6 +8,8 @@ using System.Windows.Controls;
 
 namespace ZalneZa.MobilityMonitoring.Controls
 {
+    using static ZalneZa.MobilityMonitoring.Commands.AppCommands;
+
     /// <summary>
     /// Interaction logic for ManageCommentWindow.xaml
     /// </summary>

@@ -1,4 +1,3 @@
-using ZalneZa.MobilityMonitoring.Commands.AppCommands;
 using ZalneZa.MobilityMonitoring.Commands.Logical;
 using ZalneZa.MobilityMonitoring.MMStringLib;
 using System;
@@ -8,6 +7,8 @@ using System.Windows.Media;
 
 namespace ZalneZa.MobilityMonitoring.Controls
 {
+    using static ZalneZa.MobilityMonitoring.Commands.AppCommands;
+
     /// <summary>
     /// Interaction logic for ManageDepartmentWindow.xaml
     /// </summary>

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using ZalneZa.MobilityMonitoring.Commands;
-using ZalneZa.MobilityMonitoring.Commands.AppCommands;
 using ZalneZa.MobilityMonitoring.Commands.Logical;
 using System.Globalization;
 using ZalneZa.MobilityMonitoring.MMStringLib;
@@ -13,6 +12,8 @@ using System.Windows.Input;
 
 namespace ZalneZa.MobilityMonitoring.Controls
 {
+    using static ZalneZa.MobilityMonitoring.Commands.AppCommands;
+
     public partial class ManagePatientWindow : Window
     {
         private DataLayer _dal;

@@ -8,7 +8,6 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Documents;
 using System.Windows.Media.Animation;
-using ZalneZa.MobilityMonitoring.Commands.AppCommands;
 using ZalneZa.MobilityMonitoring.Controls.Visualisation;
 using ZalneZa.MobilityMonitoring.Common;
 using ZalneZa.MobilityMonitoring.Common.ExceptionManagement;
@@ -21,6 +20,8 @@ using ZalneZa.MobilityMonitoring.Licensing;
 
 namespace ZalneZa.MobilityMonitoring.Controls
 {
+    using static ZalneZa.MobilityMonitoring.Commands.AppCommands;
+
     /// <summary>
     /// Interaction logic for MonitoringFileListControl.  
     /// </summary>

@@ -4,13 +4,14 @@ using System.Linq;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
-using ZalneZa.MobilityMonitoring.Commands.AppCommands;
 using ZalneZa.MobilityMonitoring.Commands.Logical;
 using ZalneZa.MobilityMonitoring.MonitoringFileImport;
 using ZalneZa.MobilityMonitoring.MMStringLib;
 
 namespace ZalneZa.MobilityMonitoring.Controls
 {
+    using static ZalneZa.MobilityMonitoring.Commands.AppCommands;
+
     /// <summary>
     /// Interaction logic for ReAssignMonitoringFileWindow.xaml
     /// </summary>

@@ -8,12 +8,13 @@ using LicensingModels;
 using System.Windows.Threading;
 using System.Windows;
 using System.Windows.Interop;
-using ZalneZa.MobilityMonitoring.Commands.AppCommands;
 using ZalneZa.MobilityMonitoring.Commands.Logical;
 using ZalneZa.MobilityMonitoring.MMStringLib;
 
 namespace ZalneZa.MobilityMonitoring.Licensing
 {
+    using static ZalneZa.MobilityMonitoring.Commands.AppCommands;
+
     /// <summary>
     /// Checks the product licence against the online licence server, at start-up and on a timer,
     /// and runs registration or login dialogs when no lease is granted.

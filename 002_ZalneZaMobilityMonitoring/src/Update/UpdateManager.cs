@@ -1,10 +1,11 @@
-using ZalneZa.MobilityMonitoring.Commands.AppCommands;
 using ZalneZa.MobilityMonitoring.Commands.Logical;
 using Dispatcher = System.Windows.Threading.Dispatcher;
 using DispatcherTimer = System.Windows.Threading.DispatcherTimer;
 
 namespace ZalneZa.MobilityMonitoring.Update
 {
+    using static ZalneZa.MobilityMonitoring.Commands.AppCommands;
+
     public class UpdateManager
     {
         public static void InitializeUpdateTimer()

@@ -4,7 +4,6 @@ using ZalneZa.MobilityMonitoring.Controls;
 using ZalneZa.MobilityMonitoring.Converters;
 using System.Windows;
 using System.Windows.Controls;
-using MultiSelectComboBoxControl;
 using ZalneZa.MobilityMonitoring.MMStringLib;
 using System.Windows.Forms;
 using ZalneZa.MobilityMonitoring.Licensing;

@@ -4,7 +4,6 @@ using ZalneZa.MobilityMonitoring.Converters;
 using System.Collections.ObjectModel;
 using ZalneZa.MobilityMonitoring.Controls;
 using System.Windows;
-using ZalneZa.MobilityMonitoring.Data;
 using ZalneZa.MobilityMonitoring.MMStringLib;
 using System.Windows.Forms;
 using ZalneZa.MobilityMonitoring.Licensing;

@@ -3,7 +3,6 @@ using System.Windows.Input;
 using System.Windows;
 using ZalneZa.MobilityMonitoring.Controls;
 using ZalneZa.MobilityMonitoring.MMStringLib;
-using ZalneZa.MobilityMonitoring.ActiveDirectory;
 
 namespace ZalneZa.MobilityMonitoring.Commands.UI
 {

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Input;
 using ZalneZa.MobilityMonitoring.Controls;
 using ZalneZa.MobilityMonitoring.MMStringLib;
-using ZalneZa.MobilityMonitoring.ActiveDirectory;
 
 namespace ZalneZa.MobilityMonitoring.Commands.UI
 {
