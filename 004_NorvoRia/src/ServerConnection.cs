@@ -2,7 +2,6 @@ using NorvoRia.Communication;
 using NorvoRia.Data_Objects;
 using NorvoRia.Packets;
 using NorvoRia.Utils;
-using NorvoRia.Utils.Logging;
 using System;
 using System.Collections.Generic;
 using System.Net.Sockets;
@@ -146,8 +145,9 @@ namespace NorvoRia
 		}
 
 		/// <summary>
-		/// A server-side rejection comes back as false with a message instead of an exception;
-		/// exceptions are raised only for timeouts, wrong replies or error codes.
+		/// Returns whether the server needs a complete restart for the new settings to take effect,
+		/// and the configuration as the server now holds it; exceptions are raised only for
+		/// timeouts, wrong replies or error codes.
 		/// </summary>
 		public async Task<Tuple<bool, string>> WriteServerConfiguration(bool keepInstanceId, string configuration)
 		{
@@ -160,12 +160,11 @@ namespace NorvoRia
 
 			CheckTransaction(transaction, "WriteServerConfiguration", CiMessageType.WriteServerConfigurationResponse);
 
-			// Both fields are read in order, so the error message is consumed even when success is
-			// true.
-			bool success = transaction.Response.readBool();
-			string errorMessage = transaction.Response.readLengthPrefixedUTF8String();
+			// Both fields are read in order: the restart flag, then the server's configuration.
+			bool restartRequired = transaction.Response.readBool();
+			string serverConfiguration = transaction.Response.readLengthPrefixedUTF8String();
 
-			return Tuple.Create(success, errorMessage);
+			return Tuple.Create(restartRequired, serverConfiguration);
 		}
 
 		public async Task<bool> ReinitializeServerConfiguration()
