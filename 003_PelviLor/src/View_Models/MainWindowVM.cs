@@ -1,6 +1,7 @@
 using WelvaLioServerToolsBase.MVVM;
 using RadiocraftsConfigLib;
 using System;
+using System.Configuration;
 using System.Net;
 using System.Windows;
 using System.Windows.Input;
@@ -19,10 +20,10 @@ namespace PelviLor.View_Models
         private string _SystemID = "";
 
         /// <summary>
-        /// Both operations talk to this one fixed endpoint; changing it affects read and write
-        /// alike.
+        /// Both operations talk to this one endpoint (App.config setting RepeaterEndpoint, "IP:port");
+        /// changing it affects read and write alike.
         /// </summary>
-        private static IPEndPoint REPEATER_ENDPOINT = new IPEndPoint(IPAddress.Parse("192.168.15.2"), 5000);
+        private static IPEndPoint REPEATER_ENDPOINT = ReadEndPointSetting("RepeaterEndpoint", "192.168.15.2:5000");
         /// <summary>
         /// Seconds the user gets to press the config button; multiplied by 1000 because
         /// WaitForPromt takes milliseconds, so 20 gives 20000.
@@ -31,6 +32,12 @@ namespace PelviLor.View_Models
 
         public MainWindowVM()
         {
+        }
+
+        private static IPEndPoint ReadEndPointSetting(string key, string defaultValue)
+        {
+            string[] parts = (ConfigurationManager.AppSettings[key] ?? defaultValue).Split(':');
+            return new IPEndPoint(IPAddress.Parse(parts[0]), int.Parse(parts[1]));
         }
 
         #endregion
