@@ -178,7 +178,7 @@ namespace ZalneZa.MobilityMonitoring.Commands.UI
                             // copied.
                             foreach (String FileNameIter in OutputFileURIs)
                             {
-                                InputPDFVar = PdfSharp.Pdf.IO.PdfReader.Open(FileNameIter, PdfSharp.Pdf.IO.PdfDocumentOpenMode.Modify);
+                                InputPDFVar = PdfSharp.Pdf.IO.PdfReader.Open(FileNameIter, PdfSharp.Pdf.IO.PdfDocumentOpenMode.Import);
                                 OutputPDFVar.AddPage(InputPDFVar.Pages[0]);
                                 System.IO.File.Delete(FileNameIter); // and delete, once done
                             }

@@ -188,7 +188,7 @@ namespace ZalneZa.MobilityMonitoring.Commands.UI
                 {
                     // The failure is logged with the patient and then rethrown, so the caller
                     // still sees the exception; finally restores the cursor either way.
-                    Logger.Log(LogType.Print, "Error exporting comments of patient '" + patient.Firstname + " " + patient.Lastname + "' (" + patient.PatientId.ToString() + ") as PDF: " + ex.Message);
+                    Logger.Log(LogType.PrintError, "Error exporting comments of patient '" + patient.Firstname + " " + patient.Lastname + "' (" + patient.PatientId.ToString() + ") as PDF: " + ex.Message);
                     throw;
                 }
                 finally

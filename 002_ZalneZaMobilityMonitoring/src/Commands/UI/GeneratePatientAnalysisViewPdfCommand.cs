@@ -208,7 +208,7 @@ namespace ZalneZa.MobilityMonitoring.Commands.UI
                         // copied; the merged file is saved under the name the user chose.
                         foreach (String FileNameIter in OutputFileURIs)
                         {
-                            InputPDFVar = PdfSharp.Pdf.IO.PdfReader.Open(FileNameIter, PdfSharp.Pdf.IO.PdfDocumentOpenMode.Modify);
+                            InputPDFVar = PdfSharp.Pdf.IO.PdfReader.Open(FileNameIter, PdfSharp.Pdf.IO.PdfDocumentOpenMode.Import);
                             OutputPDFVar.AddPage(InputPDFVar.Pages[0]);
                             System.IO.File.Delete(FileNameIter); // and delete, once done
                         }

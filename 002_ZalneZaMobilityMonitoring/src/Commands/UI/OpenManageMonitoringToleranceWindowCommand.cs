@@ -29,7 +29,7 @@ namespace ZalneZa.MobilityMonitoring.Commands.UI
             // prefilled.
             if (mmac.MobilityToleranceConfiguration.UseDeviceSettings)
             {
-                mmtw.Initialize(true, true);
+                mmtw.Initialize(true, true, null);
             }
             else
             {
@@ -56,7 +56,7 @@ namespace ZalneZa.MobilityMonitoring.Commands.UI
                 // The wait cursor is set here but not reset, so the reload path is left to clear
                 // it.
                 Mouse.OverrideCursor = System.Windows.Input.Cursors.Wait;
-                mmac.Initialize(mmac.PatientId, mmac.AnalysisStartTime, mmac.AnalysisEndedTime, mmac.IsPrintView, mmc);
+                mmac.Initialize(mmac.PatientId, mmac.AnalysisStartTime, mmac.AnalysisEndedTime, mmac.IsPrintView, mmc, null);
             }
         }
     }

@@ -79,11 +79,11 @@ namespace ZalneZa.MobilityMonitoring.Commands.UI
                 // control.
                 if (avcp.ControlToInstanciate == typeof(PatientAnalysisControl))
                 {
-                    newControl = new PatientAnalysisControl(avcp.PatientId, avcp.MenuId, AnalysisStartedTime, AnalysisEndedTime);
+                    newControl = new PatientAnalysisControl(avcp.PatientId, avcp.MenuId, AnalysisStartedTime, AnalysisEndedTime, false);
                 }
                 else
                 {
-                    newControl = new PatientMultiAnalysisControl(avcp.PatientId, avcp.MenuId, AnalysisStartedTime, AnalysisEndedTime);
+                    newControl = new PatientMultiAnalysisControl(avcp.PatientId, avcp.MenuId, AnalysisStartedTime, AnalysisEndedTime, false);
                 }
 
                 // The tab header is collapsed because navigation runs through the toolbar, not the
