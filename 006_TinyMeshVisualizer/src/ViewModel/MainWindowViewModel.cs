@@ -194,12 +194,12 @@ namespace TinyMeshVisualizer.ViewModel
                             if (graph.TryGetEdge(fromVertex, toVertex, out edge))
                             {
                                // just update RSSI
-                               edge.RSSI = path[0].RSSI;
+                               edge.RSSI = path[i].RSSI;
                             }
                             else
                             {
                                // add new edge
-                               edge = new TinyMeshLinkEdge(fromVertex, toVertex, path[0].RSSI);
+                               edge = new TinyMeshLinkEdge(fromVertex, toVertex, path[i].RSSI);
                                graph.AddEdge(edge);
                             }
 
@@ -474,12 +474,12 @@ namespace TinyMeshVisualizer.ViewModel
                     if (graph.TryGetEdge(fromVertex, toVertex, out edge))
                     {
                         // just update RSSI
-                        edge.RSSI = path[0].RSSI;
+                        edge.RSSI = path[i].RSSI;
                     }
                     else
                     { 
                         // add new edge
-                        edge = new TinyMeshLinkEdge(fromVertex, toVertex, path[0].RSSI);
+                        edge = new TinyMeshLinkEdge(fromVertex, toVertex, path[i].RSSI);
                         graph.AddEdge(edge);
                     }
                 }
