@@ -29,7 +29,7 @@ namespace ZalneZa.MobilityMonitoring.Commands.Logical
             {
                 // The log text has no space before "monitoring", so it reads as "3monitoring
                 // files".
-                Logger.Log(LogType.MonitoringFileImport, "Trying to import " + Files.Count.ToString() + "monitoring files.");
+                Logger.Log(LogType.MonitoringFileImport, "Trying to import " + Files.Count.ToString() + " monitoring files.");
 
                 // The import is started before the progress window opens. Because ShowDialog
                 // blocks, the completion entry is written only after the window closes.

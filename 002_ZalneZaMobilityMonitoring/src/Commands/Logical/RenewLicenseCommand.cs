@@ -81,7 +81,7 @@ namespace ZalneZa.MobilityMonitoring.Commands.Logical
 
 
                         // The success entry is written under the LicensingError log type.
-                        Logger.Log(LogType.LicensingError, "License successfully renewed.");
+                        Logger.Log(LogType.Licensing, "License successfully renewed.");
 
                         // Silent skips the message boxes but still logs the result and refreshes
                         // the settings window.

@@ -41,6 +41,10 @@ namespace ZalneZa.MobilityMonitoring.Commands.UI
                         analysisViewForPatient = item;
                     }
                 }
+                if (item.Content is PatientMultiAnalysisControl && ((PatientMultiAnalysisControl)item.Content).MenuId == menuIdParam.MenuId)
+                {
+                    analysisViewForPatient = item;
+                }
             }
 
             // A missing tab is not an error; the button search and the switch to the patients view

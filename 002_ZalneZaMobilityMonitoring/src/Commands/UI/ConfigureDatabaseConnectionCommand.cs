@@ -50,7 +50,7 @@ namespace ZalneZa.MobilityMonitoring.Commands.UI
                 bool serverIsUp = false;
                 try
                 {
-                    using (DataLayer dl = new DataLayer())
+                    using (DataLayer dl = new DataLayer(entityConnectionString))
                     {
                         // The server counts as up only if the database exists and reports a
                         // version. Any exception counts as down, so the catch is empty on purpose.
