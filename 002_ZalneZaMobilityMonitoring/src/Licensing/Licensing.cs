@@ -1,6 +1,5 @@
 using System.ServiceProcess;
 using System.Management;
-using ActiveDirectoryClient;
 using System.Windows;
 using System.Windows.Interop;
 
