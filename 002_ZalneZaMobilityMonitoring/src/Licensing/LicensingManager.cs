@@ -91,16 +91,15 @@ namespace ZalneZa.MobilityMonitoring.Licensing
             using (var dl = new DataLayer())
             {
                 // first check server license
-                var isValid = IsLicenseValid(dl.ServerLicenseString, out expirationDate, out invalidReason, out isDemo, out updatesUntil, out licenseVersion, out institution, out licenseType);
+                var isValid = IsLicenseValid(dl.ServerLicenseString, targetVersion, out expirationDate, out invalidReason, out isDemo, out updatesUntil, out licenseVersion, out institution, out licenseType);
 
 
                 // This uses the same fallback rule as the full check, but without the online-id
                 // precondition and without the throwaway pre-check. A failing client key therefore
-                // overwrites the server key's result here. The targetVersion parameter is not
-                // passed on to the checks.
+                // overwrites the server key's result here.
                 if ((isDemo) && (dl.ClientLicenseString != string.Empty) && (dl.ClientLicenseString != "demo") ||
                     ((!isValid) && (dl.ClientLicenseString != string.Empty) && (dl.ClientLicenseString != "demo")))
-                    isValid = IsLicenseValid(dl.ClientLicenseString, out expirationDate, out invalidReason, out isDemo, out updatesUntil, out licenseVersion, out institution, out licenseType);
+                    isValid = IsLicenseValid(dl.ClientLicenseString, targetVersion, out expirationDate, out invalidReason, out isDemo, out updatesUntil, out licenseVersion, out institution, out licenseType);
 
                 return isValid;
             }
