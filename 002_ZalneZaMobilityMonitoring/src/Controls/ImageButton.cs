@@ -1,0 +1,48 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Data;
+using System.Windows.Media;
+
+namespace ZalneZa.MobilityMonitoring.Controls
+{
+    /// <summary>
+    /// A button showing an image followed by a text; Click, Command, CommandParameter and Tag are
+    /// the Button's own.
+    /// </summary>
+    public class ImageButton : Button
+    {
+        public static readonly DependencyProperty ImageSourceProperty =
+                                 DependencyProperty.Register("ImageSource", typeof(ImageSource),
+                                 typeof(ImageButton), new UIPropertyMetadata(null));
+
+        public static readonly DependencyProperty TextProperty =
+                                 DependencyProperty.Register("Text", typeof(string),
+                                 typeof(ImageButton), new UIPropertyMetadata(null));
+
+        public ImageButton()
+        {
+            Image image = new Image() { Stretch = Stretch.None, VerticalAlignment = VerticalAlignment.Center };
+            image.SetBinding(Image.SourceProperty, new Binding("ImageSource") { Source = this });
+
+            TextBlock textBlock = new TextBlock() { VerticalAlignment = VerticalAlignment.Center, Margin = new Thickness(3, 0, 0, 0) };
+            textBlock.SetBinding(TextBlock.TextProperty, new Binding("Text") { Source = this });
+
+            StackPanel stackPanel = new StackPanel() { Orientation = Orientation.Horizontal };
+            stackPanel.Children.Add(image);
+            stackPanel.Children.Add(textBlock);
+            this.Content = stackPanel;
+        }
+
+        public ImageSource ImageSource
+        {
+            get { return (ImageSource)GetValue(ImageSourceProperty); }
+            set { SetValue(ImageSourceProperty, value); }
+        }
+
+        public string Text
+        {
+            get { return (string)GetValue(TextProperty); }
+            set { SetValue(TextProperty, value); }
+        }
+    }
+}
