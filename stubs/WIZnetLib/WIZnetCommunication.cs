@@ -100,6 +100,10 @@ namespace WIZnetLib
                 {
                     return configs;
                 }
+                catch (SocketException ex) when (ex.SocketErrorCode == SocketError.ConnectionReset)
+                {
+                    continue; // Windows reports an ICMP "port unreachable" of the request here: no module listens
+                }
                 WIZnetDeviceConfig config = Parse(Encoding.ASCII.GetString(data));
                 if (config == null || configs.Exists(c => c.MACAddress == config.MACAddress))
                     continue;

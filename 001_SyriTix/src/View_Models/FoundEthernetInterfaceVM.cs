@@ -63,13 +63,14 @@ namespace SyriTix.View_Models
         }
         /// <summary>
         /// Blocks until the dialog closes, then takes the dialog's configuration, which may have
-        /// been re-read after a write, so the display name shows the current IP.
+        /// been re-read after a write, so the display name shows the current IP. A dialog whose
+        /// read-back failed has none; the row then keeps its own.
         /// </summary>
         private void ConfigureInterface()
         {
             WIZnetConfigurationWindow window = new WIZnetConfigurationWindow(Configuration);
             window.ShowDialog();
-            this.Configuration = (window.DataContext as WIZnetConfigurationVM).Configuration;
+            this.Configuration = (window.DataContext as WIZnetConfigurationVM).Configuration ?? this.Configuration;
         }
 
         RelayCommand _AddInterfaceCommand = null;

@@ -121,8 +121,17 @@ namespace SyriTix.View_Models
         {
             // Parse throws on malformed text before anything is written, so a bad entry leaves the
             // configuration unchanged.
-            System.Net.IPAddress tmp_ip = System.Net.IPAddress.Parse(this.IPAddress);
-            System.Net.IPAddress tmp_subnetmask = System.Net.IPAddress.Parse(this.SubnetMask);
+            System.Net.IPAddress tmp_ip, tmp_subnetmask;
+            try
+            {
+                tmp_ip = System.Net.IPAddress.Parse(this.IPAddress);
+                tmp_subnetmask = System.Net.IPAddress.Parse(this.SubnetMask);
+            }
+            catch (System.FormatException)
+            {
+                System.Windows.MessageBox.Show("IP address is invalid");
+                return;
+            }
 
             this.Configuration.IPMethod = this.IPMethod;
             // In DHCP mode only the method is sent; the typed address and mask are still parsed
