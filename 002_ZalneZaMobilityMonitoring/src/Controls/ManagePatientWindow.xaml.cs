@@ -317,7 +317,10 @@ namespace ZalneZa.MobilityMonitoring.Controls
             {
                 PatientId = Patient.PatientId,
             };
-            DeletePatientCommand.Execute(prm);
+            if (DeletePatientCommand.CanExecute(prm))
+            {
+                DeletePatientCommand.Execute(prm);
+            }
             // The dialog closes only if the patient is really gone. If the delete command did not
             // remove it, the window stays open.
             if (!_dal.PatientExists(Patient.PatientId))
