@@ -99,14 +99,15 @@ namespace ZalneZa.MobilityMonitoring
 
 			using (DataLayer dataLayer = new DataLayer())
 			{
-				if (dataLayer.Settings.UserManagement == (int)UserManagementType.inactive ||
-					dataLayer.Settings.UsePasswords && dataLayer.Settings.UserManagement == (int)UserManagementType.manual ||
+				if (dataLayer.Settings.UserManagement == (int)DataLayer.UserManagementTypes.SingleUser ||
+					dataLayer.Settings.UsePasswords && dataLayer.Settings.UserManagement == (int)DataLayer.UserManagementTypes.MultipleUsers ||
 					Configuration.IgnoreActiveDirectory)
 				{
-					this.showLoginWindow();
+					if (!this.showLoginWindow())
+						return;
 				}
 
-				else if (dataLayer.Settings.UserManagement == (int)UserManagementType.activeDirectory)
+				else if (dataLayer.Settings.UserManagement == (int)DataLayer.UserManagementTypes.ActiveDirectory)
 				{
 					if (!LicensingManager.IsFeatureEnabled(MCMFeatureList.ActiveDirectory))
 					{
@@ -118,7 +119,8 @@ namespace ZalneZa.MobilityMonitoring
 										StringLib.Licensing_licenseInvalidCaption,
 										MessageBoxButton.OK,
 										MessageBoxImage.Hand);
-						this.showLoginWindow();
+						if (!this.showLoginWindow())
+							return;
 					}
 					else
 					{
@@ -170,8 +172,8 @@ namespace ZalneZa.MobilityMonitoring
 						{
 							System.Windows.MessageBox.Show(this, ex.Message, "Active Directory Configuration", MessageBoxButton.OK, MessageBoxImage.Hand);
 
-							this.showLoginWindow();
-
+							if (!this.showLoginWindow())
+								return;
 						}
 					}
 				}
@@ -410,7 +412,7 @@ namespace ZalneZa.MobilityMonitoring
 			}
 		}
 
-		private void MainWindow_Loaded(object sender, RoutedEventArgs e)
+		private async void MainWindow_Loaded(object sender, RoutedEventArgs e)
 		{
 			if (global::ZalneZa.MobilityMonitoring.Properties.Settings.Default.UpgradeSettings)
 			{
@@ -466,7 +468,8 @@ namespace ZalneZa.MobilityMonitoring
 					}
 				}
 
-				BeginLoginAsync(this);
+				// awaited so that a failure reaches the unhandled-exception handler (Logger.ShowFatalError)
+				await BeginLoginAsync(this);
 			}
 		}
 
