@@ -1,6 +1,5 @@
 using ZalneZa.MobilityMonitoring.MonitoringFileImport;
 using ZalneZa.MobilityMonitoring.UnassignedFiles;
-using ZalneZa.MobilityMonitoring.Window;
 using System;
 using System.Collections.Generic;
 using System.Linq;
