@@ -2,7 +2,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 
-namespace ZalneZa.MobilityMonitoring.Entities
+namespace ZalneZa.MobilityMonitoring
 {
 	public class MonitoringFileContainer : INotifyPropertyChanged
 	{
