@@ -1,6 +1,7 @@
 // Stand-in for the maker's licence server client (namespace LicensingClientLib), written from the calls
-// in MobilityMonitoring. It contacts no server: it refuses every lease and registration and knows no
-// distributor. The licence ids are computed from their inputs; no licence id counts as valid.
+// in MobilityMonitoring. It contacts no server and has no database registered: every lease is refused
+// with UnknownDatabaseId, every registration with Error, and it knows no distributor. The licence ids
+// are computed from their inputs; no licence id counts as valid.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -92,7 +93,7 @@ namespace LicensingClientLib
 
         public Task<LeaseResponseV3> RequestLeaseV3(LeaseRequestV3 request)
         {
-            return Task.FromResult(new LeaseResponseV3 { Status = LeaseStatus.Invalid });
+            return Task.FromResult(new LeaseResponseV3 { Status = LeaseStatus.UnknownDatabaseId });
         }
 
         public Task<ClientRegistrationResponseV2> RegisterClientV2(ClientRegistrationV2 registration)
