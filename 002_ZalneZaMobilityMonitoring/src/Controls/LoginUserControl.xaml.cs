@@ -5,7 +5,6 @@ using System.Windows.Media;
 
 using ZalneZa.MobilityMonitoring.Commands;
 using ZalneZa.MobilityMonitoring.Commands.Logical;
-using ZalneZa.MobilityMonitoring.Generic;
 using ZalneZa.MobilityMonitoring.Properties;
 
 namespace ZalneZa.MobilityMonitoring.Controls {

@@ -3,10 +3,10 @@ using System.Windows.Data;
 
 namespace ZalneZa.MobilityMonitoring.Converters {
     public class PatientFirstnameAndLastnameConverter : IMultiValueConverter {
-        // Patient.LastName, Patient.Firstname, Patient.PatientKey
+        // Patient.Firstname, Patient.LastName, Patient.PatientKey
         public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture) {
-            var lastName = values[0] as string;
-            var firstName = values[1] as string;
+            var firstName = values[0] as string;
+            var lastName = values[1] as string;
             var key = values[2] as string;
 
             var ret = "";

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Data;
 using System.Windows.Media.Imaging;
 using ZalneZa.MobilityMonitoring.Commands.UI;
-using ZalneZa.MobilityMonitoring.Controls.ReAssignMonitoringFileWindow;
+using static ZalneZa.MobilityMonitoring.Controls.ReAssignMonitoringFileWindow;
 using ZalneZa.MobilityMonitoring.Extensions;
 using ZalneZa.MobilityMonitoring.MonitoringFileImport;
 

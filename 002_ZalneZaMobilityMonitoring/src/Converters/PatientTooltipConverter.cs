@@ -1,6 +1,6 @@
 using System;
 using ZalneZa.MobilityMonitoring.Commands.UI;
-using ZalneZa.MobilityMonitoring.Controls.ReAssignMonitoringFileWindow;
+using static ZalneZa.MobilityMonitoring.Controls.ReAssignMonitoringFileWindow;
 using ZalneZa.MobilityMonitoring.Extensions;
 using ZalneZa.MobilityMonitoring.MMStringLib;
 using System.Windows.Data;
