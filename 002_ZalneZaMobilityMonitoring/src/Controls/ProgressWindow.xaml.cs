@@ -1,6 +1,5 @@
 using ZalneZa.MobilityMonitoring.Converters;
 using ZalneZa.MobilityMonitoring.Printing;
-using ZalneZa.MobilityMonitoring.Utilities;
 using NiXPS;
 using System;
 using System.Collections.Generic;

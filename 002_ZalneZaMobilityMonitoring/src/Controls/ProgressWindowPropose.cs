@@ -3,7 +3,6 @@ using System.Windows.Xps.Packaging;
 using System.Windows.Markup;
 using System.Windows.Xps.Serialization;
 using ZalneZa.MobilityMonitoring.Controls.UIHelpers;
-using ZalneZa.MobilityMonitoring.Configuration;
 
 namespace ZalneZa.MobilityMonitoring.Controls
 {

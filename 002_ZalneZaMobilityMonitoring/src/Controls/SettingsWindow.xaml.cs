@@ -11,7 +11,6 @@ using System.Windows.Media.Imaging;
 using FolderBrowserDialog = System.Windows.Forms.FolderBrowserDialog;
 using ZalneZa.MobilityMonitoring.Licensing;
 using ZalneZa.MobilityMonitoring.MMStringLib;
-using ZalneZa.MobilityMonitoring.Enums;
 using LicensingModels;
 using ZalneZa.MobilityMonitoring.Commands.Logical;
 using ZalneZa.MobilityMonitoring.Commands;

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 
 using ZalneZa.MobilityMonitoring.Commands;
-using ZalneZa.MobilityMonitoring.CSASProxy;
 
 namespace ZalneZa.MobilityMonitoring.Controls
 {
