@@ -22,13 +22,13 @@ namespace ZalneZa.MobilityMonitoring.MonitoringFileImport
         public string DeviceId { get; set; }
 
         /// <summary>
-        /// The third dot-separated part of the device id, e.g. "0026s" of "021.02.0026s".
+        /// The last part of the device id, e.g. "0026s" of "021.02.0026s" (the analysis views also read ids written with '_').
         /// </summary>
         public string DeviceIdLastPart
         {
             get
             {
-                string[] parts = DeviceId.Split('.');
+                string[] parts = DeviceId.Split('.', '_');
                 return parts[parts.Length - 1];
             }
         }
