@@ -93,11 +93,11 @@ namespace ZalneZa.MobilityMonitoring.Controls
             // new file from the database anyway.
             if (monitoringFileContainers == null) return;
 
-            var newStartDate = DetermineStartDate(newMonitoringFile.MonitoringStartedAt);
+            var newStartDate = DetermineStartDate(newMonitoringFile.MonitoringStartedAt.ToLocalTime());
             MonitoringFileContainer container = monitoringFileContainers.Where(c => c.Date.Date == newStartDate).FirstOrDefault();
             if (container == null)
             {
-                container = new MonitoringFileContainer() { Date = newStartDate, Files = new ObservableCollection<MonitoringFile>() };
+                container = new MonitoringFileContainer() { Date = newStartDate, PatientId = (Guid)Tag, Files = new ObservableCollection<MonitoringFile>() };
                 monitoringFileContainers.Add(container);
             }
 
