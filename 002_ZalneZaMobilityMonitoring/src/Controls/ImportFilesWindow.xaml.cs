@@ -4,12 +4,10 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using ZalneZa.MobilityMonitoring.BasicLibrary;
 using ZalneZa.MobilityMonitoring.Commands;
 using ZalneZa.MobilityMonitoring.Controls.UIHelpers;
 using ZalneZa.MobilityMonitoring.MMStringLib;
 using ZalneZa.MobilityMonitoring.MonitoringFileImport;
-using ZalneZa.MobilityMonitoring.MonitoringFileImport.MonitoringDevices;
 
 
 namespace ZalneZa.MobilityMonitoring.Controls
