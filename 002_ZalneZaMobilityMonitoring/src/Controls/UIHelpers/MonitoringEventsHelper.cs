@@ -52,9 +52,9 @@ namespace ZalneZa.MobilityMonitoring.Controls.UIHelpers
         }
 
         /// <summary>
-        /// Events read from consecutive items: a bed exit call or a reposition call starting, and
-        /// the bed becoming occupied (control signal above 1) or free. The first item only sets
-        /// the starting state.
+        /// Events read from consecutive items: bed exit calls and reposition calls by the same
+        /// rules as the alarm timeline (AlarmAndSettingsControl), and the bed becoming occupied
+        /// (control signal above 1) or free, where the first item only sets the starting state.
         /// </summary>
         public static List<MonitoringEvent> GetMonitoringEvents(List<MonitoringItem> items)
         {
@@ -63,17 +63,23 @@ namespace ZalneZa.MobilityMonitoring.Controls.UIHelpers
 
             foreach (MonitoringItem item in items)
             {
+                if ((previousItem == null && item.BedExit_Call == 1) ||
+                    (previousItem != null && item.BedExit_Call > 0 && (previousItem.BedExit_Call == 0 || previousItem.BedExit_Call > item.BedExit_Call)))
+                {
+                    monitoringEvents.Add(CreateMonitoringEvent(item, MonitoringEventType.BedExitAlert, StringLib.MonitoringEventType_BedExitAlert));
+                }
+
+                byte call = item.Mobility_Call;
+                if (call == 1 || call == 61 || call == 121 || call == 181 ||
+                    (previousItem != null && ((call >= 241 && call != previousItem.Mobility_Call) ||
+                                              (call == 2 && previousItem.Mobility_Call == 0) || (call == 62 && previousItem.Mobility_Call == 60) ||
+                                              (call == 122 && previousItem.Mobility_Call == 120) || (call == 182 && previousItem.Mobility_Call == 180))))
+                {
+                    monitoringEvents.Add(CreateMonitoringEvent(item, MonitoringEventType.MobilityAlert, StringLib.MonitoringEventType_MobilityAlert));
+                }
+
                 if (previousItem != null)
                 {
-                    if (item.BedExit_Call > 0 && previousItem.BedExit_Call == 0)
-                    {
-                        monitoringEvents.Add(CreateMonitoringEvent(item, MonitoringEventType.BedExitAlert, StringLib.MonitoringEventType_BedExitAlert));
-                    }
-                    if (item.Mobility_Call > 0 && previousItem.Mobility_Call == 0)
-                    {
-                        monitoringEvents.Add(CreateMonitoringEvent(item, MonitoringEventType.MobilityAlert, StringLib.MonitoringEventType_MobilityAlert));
-                    }
-
                     bool isOccupied = item.Measures_ControlSignal > 1;
                     if (isOccupied != previousItem.Measures_ControlSignal > 1)
                     {
