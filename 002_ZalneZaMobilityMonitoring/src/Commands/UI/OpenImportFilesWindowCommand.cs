@@ -61,15 +61,15 @@ namespace ZalneZa.MobilityMonitoring.Commands.UI
                 {
                     while (true)
                     {
-                        bool readOnly;
+                        bool isFromUsbStick;
                         // A null path means stop without a message; an empty path means the search
                         // failed and the user may retry.
-                        string path = MonitoringFilesImporter.GetDataPath(out readOnly);
+                        string path = MonitoringFilesImporter.GetDataPath(out isFromUsbStick);
                         if (path != null)
                         {
                             if (path != string.Empty)
                             {
-                                ImportFilesWindow ifw = new ImportFilesWindow(path, readOnly);
+                                ImportFilesWindow ifw = new ImportFilesWindow(path, isFromUsbStick);
                                 bool success = ifw.ShowDialog().Value;
 
                                 if (success)
