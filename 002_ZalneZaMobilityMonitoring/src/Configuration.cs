@@ -7,8 +7,6 @@ using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
 using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Threading;
 
 namespace ZalneZa.MobilityMonitoring
 {
@@ -225,16 +223,6 @@ namespace ZalneZa.MobilityMonitoring
             };
             Process.Start(startInfo);
         }
-
-        #endregion
-
-        #region UI references
-
-        public static ToolBar MenuToolBar { get; set; }
-
-        public static TabControl MainTabControl { get; set; }
-
-        public static Dispatcher ProgressWindowDispatcher { get; set; }
 
         #endregion
     }
