@@ -7,6 +7,7 @@ using System.Windows.Documents;
 using System.Windows.Markup;
 using System.Windows.Media;
 using System.Windows.Shapes;
+using System.Windows.Threading;
 using System.Windows.Xps.Packaging;
 using ZalneZa.MobilityMonitoring.Controls;
 using ZalneZa.MobilityMonitoring.Controls.UIHelpers;
@@ -29,6 +30,7 @@ namespace ZalneZa.MobilityMonitoring.Printing
                 // The window is never shown: its content is laid out on its own, at the page width
                 // and as high as all comments need.
                 FrameworkElement content = (FrameworkElement)commentWindow.Content;
+                ProcessPendingBindings();
                 content.Measure(new Size(pageSize.Width, double.PositiveInfinity));
                 content.Arrange(new Rect(content.DesiredSize));
                 content.UpdateLayout();
@@ -82,6 +84,7 @@ namespace ZalneZa.MobilityMonitoring.Printing
                     MaxHeight = pageSize.Height,
                     Child = isMultiAnalysisView ? (UIElement)multiAnalysisControl : analysisControl
                 };
+                ProcessPendingBindings();
                 FixedPage page = AddPage(document, viewbox, pageSize);
 
                 // The diagrams are drawn once the layout gave them a size, then swapped for bitmaps.
@@ -93,6 +96,15 @@ namespace ZalneZa.MobilityMonitoring.Printing
             }
 
             return WriteXps(document, out paginator);
+        }
+
+        /// <summary>
+        /// Lets the dispatcher run what is queued above input priority (data binding), so the print
+        /// views show their bound values before they are laid out.
+        /// </summary>
+        private static void ProcessPendingBindings()
+        {
+            Dispatcher.CurrentDispatcher.Invoke(DispatcherPriority.Loaded, new Action(() => { }));
         }
 
         private static FixedPage AddPage(FixedDocument document, UIElement content, Size pageSize)
