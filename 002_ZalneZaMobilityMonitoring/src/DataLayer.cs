@@ -69,10 +69,8 @@ namespace ZalneZa.MobilityMonitoring
             }
             set
             {
-                // The assigned value is ignored; the connection string is always reloaded from
-                // Configuration and a new context is created, replacing the old context without
-                // disposing it.
-                _connectionString = Configuration.ConnectionString;
+                // A new context is created for the assigned connection string.
+                _connectionString = value;
                 DataEntities = new MobilityMonitoringDataEntities(_connectionString);
             }
         }
