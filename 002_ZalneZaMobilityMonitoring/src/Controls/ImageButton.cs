@@ -1,13 +1,15 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
+using System.Windows.Input;
 using System.Windows.Media;
 
 namespace ZalneZa.MobilityMonitoring.Controls
 {
     /// <summary>
-    /// A button showing an image followed by a text; Click, Command, CommandParameter and Tag are
-    /// the Button's own.
+    /// A button showing an image followed by a text. Like ToolbarButton it has its own Command and
+    /// CommandParameter: the command's CanExecute is asked when the button is clicked, and only
+    /// then (several commands show their licence message from CanExecute).
     /// </summary>
     public class ImageButton : Button
     {
@@ -17,6 +19,14 @@ namespace ZalneZa.MobilityMonitoring.Controls
 
         public static readonly DependencyProperty TextProperty =
                                  DependencyProperty.Register("Text", typeof(string),
+                                 typeof(ImageButton), new UIPropertyMetadata(null));
+
+        public new static readonly DependencyProperty CommandProperty =
+                                 DependencyProperty.Register("Command", typeof(ICommand),
+                                 typeof(ImageButton), new UIPropertyMetadata(null));
+
+        public new static readonly DependencyProperty CommandParameterProperty =
+                                 DependencyProperty.Register("CommandParameter", typeof(object),
                                  typeof(ImageButton), new UIPropertyMetadata(null));
 
         public ImageButton()
@@ -43,6 +53,32 @@ namespace ZalneZa.MobilityMonitoring.Controls
         {
             get { return (string)GetValue(TextProperty); }
             set { SetValue(TextProperty, value); }
+        }
+
+        public new ICommand Command
+        {
+            get { return (ICommand)GetValue(CommandProperty); }
+            set { SetValue(CommandProperty, value); }
+        }
+
+        public new object CommandParameter
+        {
+            get { return (object)GetValue(CommandParameterProperty); }
+            set { SetValue(CommandParameterProperty, value); }
+        }
+
+        /// <summary>
+        /// Runs the command when it can execute, then raises Click.
+        /// </summary>
+        protected override void OnClick()
+        {
+            ICommand command = this.Command;
+            object commandParameter = this.CommandParameter;
+            if (command != null && command.CanExecute(commandParameter))
+            {
+                command.Execute(commandParameter);
+            }
+            base.OnClick();
         }
     }
 }
