@@ -19,9 +19,10 @@ namespace ZalneZa.MobilityMonitoring.Controls.UIHelpers
             List<DevicePatientAndMostRecentFileDateAssociation> devicePatientAndMostRecentFileDateAssociationListHolder
                 = new List<DevicePatientAndMostRecentFileDateAssociation>();
 
-            foreach (Patient currentPatient in DataLayer.DataEntities.Patients)
+            using (DataLayer dataLayer = new DataLayer())
+            foreach (Patient currentPatient in dataLayer.DataEntities.Patients)
             {
-                MonitoringFile monitoringFile = DataLayer.GetLatestMonitoringFileByPatientId(currentPatient.PatientId);
+                MonitoringFile monitoringFile = dataLayer.GetLatestMonitoringFileByPatientId(currentPatient.PatientId);
                 // A patient with no monitoring file is left out and gets null from the lookup.
                 if (monitoringFile != null)
                 {
