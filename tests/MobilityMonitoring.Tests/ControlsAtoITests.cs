@@ -1,4 +1,5 @@
 using System;
+using ZalneZa.MobilityMonitoring.Controls;
 using ZalneZa.MobilityMonitoring.Controls.UIHelpers;
 using Xunit;
 
@@ -16,6 +17,20 @@ namespace MobilityMonitoring.Tests
             Assert.Equal((byte?)2, configuration.GetControlSignal(0));
             Assert.Equal((byte?)2, configuration.GetControlSignal(119));
             Assert.Equal((byte?)3, configuration.GetControlSignal(120));
+        }
+
+        [Fact] // confirmation of new patient-to-device pairs
+        public void DeviceIdIsSplitIntoPrefixAndBoldNumber()
+        {
+            var underscores = new NewPatienToDeviceAssignment { DeviceId = "MM_12_345" };
+            Assert.Equal("MM.12.", underscores.DeviceIdFirstPart);
+            Assert.Equal("345", underscores.DeviceIdLastPart);
+
+            var dots = new NewPatienToDeviceAssignment { DeviceId = "MM.12.345" };
+            Assert.Equal("MM.12.", dots.DeviceIdFirstPart);
+            Assert.Equal("345", dots.DeviceIdLastPart);
+
+            Assert.Throws<IndexOutOfRangeException>(() => new NewPatienToDeviceAssignment { DeviceId = "MM_12" }.DeviceIdLastPart);
         }
     }
 }
