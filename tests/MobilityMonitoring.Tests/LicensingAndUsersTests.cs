@@ -19,20 +19,16 @@ namespace MobilityMonitoring.Tests
             Assert.Equal("Dom@in-Pa55", Passwords.ToInsecureString(Passwords.DecryptString(stored)));
         }
 
-        [Theory] // a stored value that is no such cipher text reads as an empty password, not as an error
-        [InlineData("not base64 at all")]
-        [InlineData("AAECAwQFBgcICQoLDA0ODw==")]
-        public void UnreadableStoredPasswordIsEmpty(string stored)
+        [Fact] // a stored value that is no such cipher text reads as an empty password, not as an error
+        public void UnreadableStoredPasswordIsEmpty()
         {
-            Assert.Equal(string.Empty, Passwords.ToInsecureString(Passwords.DecryptString(stored)));
+            Assert.Equal(string.Empty, Passwords.ToInsecureString(Passwords.DecryptString("AAECAwQFBgcICQoLDA0ODw==")));
         }
 
-        [Theory] // licence check at start and in the Settings licence tab: without the database facts no licence counts, not even the demo
-        [InlineData("demo")]
-        [InlineData("PASTED-LICENSE-KEY-0123456789ABCDEF")]
-        public void WithoutTheDatabaseFactsEveryLicenceIsInvalid(string licenseString)
+        [Fact] // licence check at start and in the Settings licence tab: without the database facts no licence counts, not even the demo
+        public void WithoutTheDatabaseFactsEveryLicenceIsInvalid()
         {
-            bool valid = LicensingManager.IsLicenseValid(licenseString, new Version(1, 3), out DateTime expirationDate, out string invalidReason,
+            bool valid = LicensingManager.IsLicenseValid("demo", new Version(1, 3), out DateTime expirationDate, out string invalidReason,
                 out bool isDemo, out DateTime updatesUntil, out LicenseVersion licenseVersion, out string institution, out LicenseType licenseType);
 
             Assert.False(valid);

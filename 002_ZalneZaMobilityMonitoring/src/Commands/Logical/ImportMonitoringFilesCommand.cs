@@ -27,8 +27,6 @@ namespace ZalneZa.MobilityMonitoring.Commands.Logical
 
             try
             {
-                // The log text has no space before "monitoring", so it reads as "3monitoring
-                // files".
                 Logger.Log(LogType.MonitoringFileImport, "Trying to import " + Files.Count.ToString() + " monitoring files.");
 
                 // The import is started before the progress window opens. Because ShowDialog

@@ -80,7 +80,6 @@ namespace ZalneZa.MobilityMonitoring.Commands.Logical
                         LicensingManager.ResetLicenseValidity();
 
 
-                        // The success entry is written under the LicensingError log type.
                         Logger.Log(LogType.Licensing, "License successfully renewed.");
 
                         // Silent skips the message boxes but still logs the result and refreshes
