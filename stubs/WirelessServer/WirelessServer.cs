@@ -96,7 +96,16 @@ namespace WirelessServerStandIn
 			lock (stateLock)
 			{
 				foreach (Socket client in clients)
-					Send(client, notification);
+				{
+					try
+					{
+						Send(client, notification);
+					}
+					catch (Exception)
+					{
+						// the client is going away; its loop drops it
+					}
+				}
 			}
 		}
 
