@@ -1,5 +1,5 @@
 // Console host of the repeater stand-in (see Repeater.cs).
-// Usage: RepeaterStandIn.exe [port=5000] [systemId=0] [promptDelaySeconds=3]
+// Usage: RepeaterStandIn.exe [port] [systemId] [promptDelaySeconds]   (defaults 5000, 0 and 3)
 using System;
 
 namespace RepeaterStandIn
