@@ -70,6 +70,7 @@ namespace ZalneZa.MobilityMonitoring.Controls
             // and ActualWidth.
             this.Owner = Configuration.MainWindow;
             SetWindowHight();
+            printButton.CommandParameter = pdfButton.CommandParameter = new PrintCommentOverviewParameter { PatientId = patientId, MobilityToleranceConfiguration = MobilityToleranceConfiguration };
             if (isPrintView)
             {
                 this.Visibility_Print = System.Windows.Visibility.Visible;
