@@ -11,6 +11,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Xml.Linq;
 
 namespace WirelessServerStandIn
@@ -135,10 +136,23 @@ namespace WirelessServerStandIn
 				{
 					RxPacket request = new RxPacket(Receive(client, 11));
 					request.setPayload(Receive(client, request.getPayloadSize()));
-					TxPacket reply = Answer(request);
-					reply.TransactionId = request.getTransactionId();
-					lock (stateLock)
-						Send(client, reply);
+					// each transaction is answered on its own, so a slow one (a database test) holds up no other
+					Task.Run(() =>
+					{
+						TxPacket reply = Answer(request);
+						reply.TransactionId = request.getTransactionId();
+						lock (stateLock)
+						{
+							try
+							{
+								Send(client, reply);
+							}
+							catch (Exception)
+							{
+								// the client went away; its loop drops it
+							}
+						}
+					});
 				}
 			}
 			catch (Exception)
@@ -263,8 +277,8 @@ namespace WirelessServerStandIn
 			XElement oldApplication = oldDoc.Root.Element("Application");
 			XElement newApplication = newDoc.Root.Element("Application");
 			if (keepInstanceId && newApplication != null)
-				newApplication.SetAttributeValue("ServerInstanceID", (string)oldApplication.Attribute("ServerInstanceID"));
-			bool restartRequired = (string)oldApplication.Attribute("ControlInterfacePort") != (string)newApplication?.Attribute("ControlInterfacePort");
+				newApplication.SetAttributeValue("ServerInstanceID", (string)oldApplication?.Attribute("ServerInstanceID"));
+			bool restartRequired = (string)oldApplication?.Attribute("ControlInterfacePort") != (string)newApplication?.Attribute("ControlInterfacePort");
 			Configuration = newDoc.ToString();
 
 			TxPacket reply = new TxPacket(CiMessageType.WriteServerConfigurationResponse);
