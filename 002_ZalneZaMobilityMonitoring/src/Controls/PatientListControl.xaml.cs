@@ -13,8 +13,8 @@ namespace ZalneZa.MobilityMonitoring.Controls
     public partial class PatientListControl : UserControl
     {
         /// <summary>
-        /// The flag is static, so the checkbox handlers are hooked up and the data layer is created
-        /// once for all instances of this control, not once per instance.
+        /// The flag is static, so the checkbox handlers are hooked up once for all instances of
+        /// this control, not once per instance.
         /// </summary>
         private static bool isInitialized = false;
 
@@ -41,7 +41,6 @@ namespace ZalneZa.MobilityMonitoring.Controls
                 this.showEmptyPatientsCheckBox.Click += new RoutedEventHandler(this.patientFilter_CheckedChanged);
 
                 isInitialized = true;
-                _dal = new DataLayer();
             }
         }
 
@@ -107,6 +106,10 @@ namespace ZalneZa.MobilityMonitoring.Controls
 
         public void DisplayPatients(bool initialCall = false)
         {
+            // Created on the first call, not in Loaded: the list is filled while its tab is not yet
+            // shown, and after the installation may have set the connection string.
+            if (_dal == null)
+                _dal = new DataLayer();
             // StoreWins reloads patients from the database, so changes made elsewhere show up
             // before the filter queries run.
             _dal.DataEntities.Refresh(RefreshMode.StoreWins, _dal.DataEntities.Patients);
