@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Resources;
 using System.Threading;
 using ZalneZa.MobilityMonitoring.MMStringLib;
@@ -32,9 +33,24 @@ namespace ZalneZa.MobilityMonitoring
             { "Español", "es-ES" }
         };
 
+        /// <summary>
+        /// The culture given to users (the administrator and default user of the installation, the
+        /// sample names): the system's format culture made one of the offered cultures.
+        /// </summary>
         public static string CurrentSystemFormatCultureName
         {
-            get { return systemFormatCultureName; }
+            get { return OfferedCultureName(systemFormatCultureName); }
+        }
+
+        /// <summary>
+        /// The culture itself when it is offered, else the offered culture of the same language, else en-US.
+        /// </summary>
+        public static string OfferedCultureName(string cultureName)
+        {
+            string language = new CultureInfo(cultureName).TwoLetterISOLanguageName;
+            return AvailableCultures.Values.FirstOrDefault(name => name == cultureName)
+                ?? AvailableCultures.Values.FirstOrDefault(name => new CultureInfo(name).TwoLetterISOLanguageName == language)
+                ?? "en-US";
         }
 
         /// <summary>

@@ -59,5 +59,14 @@ namespace MobilityMonitoring.Tests
                 Assert.False(string.IsNullOrEmpty(StringLib.ResourceManager.GetString("InitialDepartments_DefaultDepartment", new CultureInfo(culture))));
             }
         }
+
+        [Fact] // first run on a system culture that is not offered (en-GB, de-CH): the users created get an offered one, which Settings selects
+        public void UsersGetAnOfferedCulture()
+        {
+            Assert.Equal("sv-SE", LocalizationManager.OfferedCultureName("sv-SE"));
+            Assert.Equal("de-DE", LocalizationManager.OfferedCultureName("de-CH"));
+            Assert.Equal("en-US", LocalizationManager.OfferedCultureName("ja-JP"));
+            Assert.Contains(LocalizationManager.CurrentSystemFormatCultureName, LocalizationManager.AvailableCultures.Values);
+        }
     }
 }
