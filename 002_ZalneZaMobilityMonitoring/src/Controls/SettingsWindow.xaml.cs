@@ -141,6 +141,9 @@ namespace ZalneZa.MobilityMonitoring.Controls
             {
                 databaseUserTextBlock.Text = builder.UserID;
             }
+
+            // Started with /dbsettingslocked, the connection can't be changed, so it is not offered.
+            configureDatabaseButton.Visibility = Configuration.DBSettingsLocked ? Visibility.Collapsed : Visibility.Visible;
         }
 
         public void DisplayLicenseSettings()
