@@ -246,8 +246,7 @@ namespace ZalneZa.MobilityMonitoring.Controls
                 monitoringFile.ExtendedControlNight = 0;
 
                 // The start time is converted to local time before bucketing, so the day-start
-                // hour applies to the workstation's clock. UpdateModel passes the value
-                // unconverted, so both paths only agree when the stored kind already matches.
+                // hour applies to the workstation's clock, as in UpdateModel.
                 DateTime startDate = DetermineStartDate(monitoringFile.MonitoringStartedAt.ToLocalTime());
                 MonitoringFileContainer container = containers.Where(c => c.Date.Date == startDate).FirstOrDefault();
                 if (container == null)
