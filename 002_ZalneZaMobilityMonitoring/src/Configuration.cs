@@ -22,6 +22,8 @@ namespace ZalneZa.MobilityMonitoring
         private const string BYPASS_INSTALL_DIALOG_ARGUMENT = "/bypassinstalldialog";
         private const string DB_SETTINGS_LOCKED_ARGUMENT = "/dbsettingslocked";
         private const string IGNORE_ACTIVE_DIRECTORY_ARGUMENT = "/ignoreactivedirectory";
+        /// <summary>Win32 error of an elevation prompt answered with No.</summary>
+        private const int ERROR_CANCELLED = 1223;
 
         /// <summary>
         /// Id of the department that holds the sample patients. Database rows carry it, so it must never change.
@@ -213,6 +215,7 @@ namespace ZalneZa.MobilityMonitoring
 
         /// <summary>
         /// Starts the application again with administrator rights; the new process goes on with the default install.
+        /// A declined elevation prompt starts nothing.
         /// </summary>
         public static void RestartElevated()
         {
@@ -221,7 +224,14 @@ namespace ZalneZa.MobilityMonitoring
                 UseShellExecute = true,
                 Verb = "runas"
             };
-            Process.Start(startInfo);
+            try
+            {
+                Process.Start(startInfo);
+            }
+            catch (Win32Exception ex) when (ex.NativeErrorCode == ERROR_CANCELLED)
+            {
+                // the user answered No
+            }
         }
 
         #endregion
