@@ -133,6 +133,7 @@ namespace ZalneZa.MobilityMonitoring.Commands.Logical
                                 MBResult = MessageBox.Show(StringLib.CheckForUpdateCommand_LicenseNotValidAfterUpdateMessage, StringLib.CheckForUpdateCommand_LicenseNotValidAfterUpdateCaption, MessageBoxButton.YesNoCancel, MessageBoxImage.Question);
                                 if (MBResult != MessageBoxResult.Yes)
                                 {
+                                    NoManualUpdate();
                                     performUpdate = false;
                                 }
                             }
