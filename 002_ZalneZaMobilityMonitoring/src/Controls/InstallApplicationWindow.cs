@@ -227,6 +227,7 @@ namespace ZalneZa.MobilityMonitoring.Controls
                 installProcess.StartInfo.Arguments = "/ConfigurationFile=\"" + sqlConfigFilePath + "\" /SAPWD=\"" + SQLSERVER_SA_PASSWORD + "\"";
 
                 installProcess.Start();
+                installProcess.StandardOutput.ReadToEnd();
                 installProcess.WaitForExit();
                 if (installProcess.ExitCode != 0)
                     throw new Exception("Error Code: " + installProcess.ExitCode);
@@ -419,7 +420,7 @@ namespace ZalneZa.MobilityMonitoring.Controls
                     if (s.StartsWith("PK_"))
                         continue;
 
-                    string deleteIndex = "ALTER TABLE [dbo].[MonitoringFile] DROP CONSTRAINT [" + s + "]";
+                    string deleteIndex = "ALTER TABLE [dbo].[Observation] DROP CONSTRAINT [" + s + "]";
                     Configuration.DataEntities_Install.ExecuteStoreCommand(deleteIndex);
                 }
                 string createOIndex = @"CREATE NONCLUSTERED INDEX [IND_PatientTime] ON [dbo].[Observation] ([PatientId] ASC, [Time] ASC)";
