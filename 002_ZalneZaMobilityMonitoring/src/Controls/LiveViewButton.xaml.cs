@@ -19,11 +19,11 @@ namespace ZalneZa.MobilityMonitoring.Controls {
                                                                                                                typeof(LiveViewButton), new UIPropertyMetadata(null));
         public static readonly DependencyProperty AlarmMessageProperty = DependencyProperty.Register("AlarmMessage", typeof(string), typeof(LiveViewButton), new UIPropertyMetadata(null));
         /// <summary>
-        /// The metadata default is null for a Visibility value type, so reads before the first
-        /// SetCurrentErrorCount call rely on how WPF handles that.
+        /// The metadata default is Hidden, so the badge stays hidden until the first
+        /// SetCurrentErrorCount call.
         /// </summary>
         public static readonly DependencyProperty AlarmVisibilityProperty = DependencyProperty.Register("AlarmVisibility", typeof(Visibility), typeof(LiveViewButton),
-                                                                                                        new UIPropertyMetadata(null));
+                                                                                                        new UIPropertyMetadata(Visibility.Hidden));
         public static readonly DependencyProperty AlarmColorProperty = DependencyProperty.Register("AlarmColor", typeof(SolidColorBrush), typeof(LiveViewButton),
                                                                                                     new UIPropertyMetadata(null));
 
