@@ -15,7 +15,7 @@ namespace ZalneZa.MobilityMonitoring.Controls {
         private LoginWindow loginWindow = null;
 
         public static readonly DependencyProperty UserProperty = DependencyProperty.Register("User", typeof(User), typeof(LoginUserControl), new UIPropertyMetadata(null));
-        public static readonly DependencyProperty UserNameRowSpanProperty = DependencyProperty.Register("UserNameRowSpan", typeof(int), typeof(LoginUserControl), new UIPropertyMetadata(null));
+        public static readonly DependencyProperty UserNameRowSpanProperty = DependencyProperty.Register("UserNameRowSpan", typeof(int), typeof(LoginUserControl), new UIPropertyMetadata(1));
 
         public LoginUserControl() {
             InitializeComponent();
