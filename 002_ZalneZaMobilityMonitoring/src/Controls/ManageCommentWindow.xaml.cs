@@ -16,7 +16,7 @@ namespace ZalneZa.MobilityMonitoring.Controls
     public partial class ManageCommentWindow : Window
     {
         public static readonly DependencyProperty PatientIdProperty = DependencyProperty.Register("PatientId", typeof(Guid),
-            typeof(ManageCommentWindow), new UIPropertyMetadata(null));
+            typeof(ManageCommentWindow), new UIPropertyMetadata(Guid.Empty));
         public static readonly DependencyProperty MobilityToleranceConfigurationProperty =
             DependencyProperty.Register("MobilityToleranceConfiguration", typeof(MobilityToleranceConfiguration),
             typeof(ManageCommentWindow), new UIPropertyMetadata(null));
@@ -57,6 +57,10 @@ namespace ZalneZa.MobilityMonitoring.Controls
         {
             // The time of day is dropped so that both the duplicate check and the stored comment
             // use the calendar day alone.
+            if (!datePicker.SelectedDate.HasValue)
+            {
+                return;
+            }
             DateTime selectedDate = datePicker.SelectedDate.Value.Date;
 
             // check if another comment exists for this date
