@@ -234,6 +234,8 @@ namespace ZalneZa.MobilityMonitoring.Controls
                     DialogResult = false;  //The only remaining possibilty is that an operator changes on many machines the department of the user to whom the operator is logged in to, which does not make sense.
                     return;
                 }
+                if (departmentCombobox.ItemsSource == null)
+                    departmentCombobox.Items.Clear();
                 departmentCombobox.ItemsSource = departments;
                 if (Patient == null)
                 {//if a new patient was created
@@ -252,6 +254,12 @@ namespace ZalneZa.MobilityMonitoring.Controls
                 correctImput = false;
                 entryDateDatePicker.BorderBrush = markupBrush;
                 dischargeDateDatePicker.BorderBrush = markupBrush;
+            }
+
+            if (!birthdayDatePicker.SelectedDate.HasValue)
+            {
+                correctImput = false;
+                birthdayDatePicker.BorderBrush = markupBrush;
             }
 
 
