@@ -40,13 +40,7 @@ namespace ZalneZa.MobilityMonitoring.Controls
 
             this._dal = new DataLayer();
             this.Loaded += MobilityMonitorAnalysisControl_Loaded;
-
-            if (!Configuration.IsInDesignMode)
-            {
-                // The handler ties this control to the main window for as long as the window
-                // lives. It is skipped in the designer, where no main window exists.
-                Configuration.MainWindow.SizeChanged += new SizeChangedEventHandler(MainWindow_SizeChanged);
-            }
+            this.Unloaded += MobilityMonitorAnalysisControl_Unloaded;
         }
 
         public void PrepareMultiView()
@@ -135,7 +129,22 @@ namespace ZalneZa.MobilityMonitoring.Controls
 
         private void MobilityMonitorAnalysisControl_Loaded(object sender, RoutedEventArgs e)
         {
+            if (!Configuration.IsInDesignMode)
+            {
+                // The handler ties this control to the main window while the control is loaded.
+                // It is skipped in the designer, where no main window exists.
+                Configuration.MainWindow.SizeChanged -= MainWindow_SizeChanged;
+                Configuration.MainWindow.SizeChanged += new SizeChangedEventHandler(MainWindow_SizeChanged);
+            }
             DrawPolyline();
+        }
+
+        private void MobilityMonitorAnalysisControl_Unloaded(object sender, RoutedEventArgs e)
+        {
+            if (!Configuration.IsInDesignMode && Configuration.MainWindow != null)
+            {
+                Configuration.MainWindow.SizeChanged -= MainWindow_SizeChanged;
+            }
         }
 
         public void PrintPostInitilize()
