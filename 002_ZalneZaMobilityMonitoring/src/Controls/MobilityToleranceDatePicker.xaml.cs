@@ -63,7 +63,7 @@ namespace ZalneZa.MobilityMonitoring.Controls
 
 		public static readonly DependencyProperty PatientIdProperty =
 			DependencyProperty.Register("PatientId", typeof(Guid), typeof(MobilityToleranceDatePicker),
-			  new UIPropertyMetadata(null) );
+			  new UIPropertyMetadata(Guid.Empty) );
 		#endregion Dependency Property PatientId
 		
 		#region Dependency Property MobilityToleranceConfiguration
@@ -97,7 +97,7 @@ namespace ZalneZa.MobilityMonitoring.Controls
 		/// </summary>
 		public static readonly DependencyProperty EditableProperty =
 			DependencyProperty.Register("Editable", typeof(bool), typeof(MobilityToleranceDatePicker),
-			  new UIPropertyMetadata(null));
+			  new UIPropertyMetadata(false));
 		#endregion Dependency Property Editable
 	}
 }
