@@ -257,6 +257,7 @@ namespace ZalneZa.MobilityMonitoring.Controls
                 }
 
                 container.Files.Add(monitoringFile);
+                container.ControlNight = container.Files.OrderByDescending(c => c.ControlNight).Select(c => c.ControlNight).First();
             }
 
             return containers;
