@@ -22,31 +22,31 @@ namespace ZalneZa.MobilityMonitoring.Controls
     {
         #region Constructors
         public static readonly DependencyProperty SideButtonsWidthProperty =
-    DependencyProperty.Register("SideButtonsWidth", typeof(int), typeof(PatientAnalysisControl), new UIPropertyMetadata(null));
+    DependencyProperty.Register("SideButtonsWidth", typeof(int), typeof(PatientAnalysisControl), new UIPropertyMetadata(default(int)));
 
         public static readonly DependencyProperty Visibility_PrintProperty =
-            DependencyProperty.Register("Visibility_Print", typeof(Visibility), typeof(PatientAnalysisControl), new UIPropertyMetadata(null));
+            DependencyProperty.Register("Visibility_Print", typeof(Visibility), typeof(PatientAnalysisControl), new UIPropertyMetadata(default(Visibility)));
 
         public static readonly DependencyProperty Visibility_NoPrintProperty =
-            DependencyProperty.Register("Visibility_NoPrint", typeof(Visibility), typeof(PatientAnalysisControl), new UIPropertyMetadata(null));
+            DependencyProperty.Register("Visibility_NoPrint", typeof(Visibility), typeof(PatientAnalysisControl), new UIPropertyMetadata(default(Visibility)));
 
         public static readonly DependencyProperty AnalysisStartedDateProperty =
-DependencyProperty.Register("AnalysisStartedDate", typeof(DateTime), typeof(PatientAnalysisControl), new UIPropertyMetadata(null));
+DependencyProperty.Register("AnalysisStartedDate", typeof(DateTime), typeof(PatientAnalysisControl), new UIPropertyMetadata(default(DateTime)));
 
         public static readonly DependencyProperty AnalysisEndedDateProperty =
-DependencyProperty.Register("AnalysisEndedDate", typeof(DateTime), typeof(PatientAnalysisControl), new UIPropertyMetadata(null));
+DependencyProperty.Register("AnalysisEndedDate", typeof(DateTime), typeof(PatientAnalysisControl), new UIPropertyMetadata(default(DateTime)));
 
         public static readonly DependencyProperty MobilityToleranceConfigurationProperty =
 DependencyProperty.Register("MobilityToleranceConfiguration", typeof(MobilityToleranceConfiguration), typeof(PatientAnalysisControl), new UIPropertyMetadata(null));
 
         public static readonly DependencyProperty DisplaySmallChangeOfPositionProperty =
-DependencyProperty.Register("DisplaySmallChangeOfPosition", typeof(bool), typeof(PatientAnalysisControl), new UIPropertyMetadata(null));
+DependencyProperty.Register("DisplaySmallChangeOfPosition", typeof(bool), typeof(PatientAnalysisControl), new UIPropertyMetadata(default(bool)));
 
         public static readonly DependencyProperty PatientIdProperty =
-            DependencyProperty.Register("PatientId", typeof(Guid), typeof(PatientAnalysisControl), new UIPropertyMetadata(null));
+            DependencyProperty.Register("PatientId", typeof(Guid), typeof(PatientAnalysisControl), new UIPropertyMetadata(default(Guid)));
 
         public static readonly DependencyProperty MenuIdProperty =
-            DependencyProperty.Register("MenuId", typeof(Guid), typeof(PatientAnalysisControl), new UIPropertyMetadata(null));
+            DependencyProperty.Register("MenuId", typeof(Guid), typeof(PatientAnalysisControl), new UIPropertyMetadata(default(Guid)));
 
         public static readonly DependencyProperty PatientAnalysisControlInstanceProperty =
             DependencyProperty.Register("PatientAnalysisControlInstance", typeof(PatientAnalysisControl), typeof(PatientAnalysisControl), new UIPropertyMetadata(null));
@@ -257,7 +257,7 @@ DependencyProperty.Register("DisplaySmallChangeOfPosition", typeof(bool), typeof
             printDateTimeFrom.Text = AnalysisStartedDate.ToLocalTime().ToString("g", System.Globalization.CultureInfo.CurrentCulture);
             // In the print layout the span is shown as the label of the selected item, e.g. "24
             // hours".
-            printDateTimeTo.Text = ((ComboBoxItem)timeSpanComboBox.SelectedItem).Content.ToString();
+            printDateTimeTo.Text = timeSpanComboBox.SelectedItem != null ? ((ComboBoxItem)timeSpanComboBox.SelectedItem).Content.ToString() : String.Empty;
         }
 
         private void timeControl_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -586,7 +586,7 @@ DependencyProperty.Register("DisplaySmallChangeOfPosition", typeof(bool), typeof
 
             // The date parts of the current start are combined with a fixed hour and treated as
             // local time before conversion to UTC.
-            DateTime startDateTimeUTC = new DateTime(AnalysisStartedDate.Year, AnalysisStartedDate.Month, AnalysisStartedDate.Day, startHour, 0, 0).ToUniversalTime();
+            DateTime startDateTimeUTC = new DateTime(AnalysisStartedDate.ToLocalTime().Year, AnalysisStartedDate.ToLocalTime().Month, AnalysisStartedDate.ToLocalTime().Day, startHour, 0, 0).ToUniversalTime();
             // The end can fall on the next day. Night, for example, starts at 18:00 and with 16
             // hours ends at 10:00 the next morning.
             DateTime endDateTimeUTC = startDateTimeUTC.AddHours(durationHours);
