@@ -15,34 +15,34 @@ namespace ZalneZa.MobilityMonitoring.Controls
         public static int DIAGRAMCOUNT = 5;
 
         #region Dependency Properties
-        public static readonly DependencyProperty SideButtonsWidthProperty = DependencyProperty.Register("SideButtonsWidth", typeof(int), typeof(PatientMultiAnalysisControl), new UIPropertyMetadata(null));
+        public static readonly DependencyProperty SideButtonsWidthProperty = DependencyProperty.Register("SideButtonsWidth", typeof(int), typeof(PatientMultiAnalysisControl), new UIPropertyMetadata(default(int)));
         public int SideButtonsWidth
         {
             get { return (int)GetValue(SideButtonsWidthProperty); }
             set { SetValue(SideButtonsWidthProperty, value); }
         }
 
-        public static readonly DependencyProperty Visibility_PrintProperty = DependencyProperty.Register("Visibility_Print", typeof(Visibility), typeof(PatientMultiAnalysisControl), new UIPropertyMetadata(null));
+        public static readonly DependencyProperty Visibility_PrintProperty = DependencyProperty.Register("Visibility_Print", typeof(Visibility), typeof(PatientMultiAnalysisControl), new UIPropertyMetadata(default(Visibility)));
         public Visibility Visibility_Print
         {
             get { return (Visibility)GetValue(Visibility_PrintProperty); }
             set { SetValue(Visibility_PrintProperty, value); }
         }
 
-        public static readonly DependencyProperty Visibility_NoPrintProperty = DependencyProperty.Register("Visibility_NoPrint", typeof(Visibility), typeof(PatientMultiAnalysisControl), new UIPropertyMetadata(null));
+        public static readonly DependencyProperty Visibility_NoPrintProperty = DependencyProperty.Register("Visibility_NoPrint", typeof(Visibility), typeof(PatientMultiAnalysisControl), new UIPropertyMetadata(default(Visibility)));
         public Visibility Visibility_NoPrint
         {
             get { return (Visibility)GetValue(Visibility_NoPrintProperty); }
             set { SetValue(Visibility_NoPrintProperty, value); }
         }
 
-        public static readonly DependencyProperty AnalysisStartedDateProperty = DependencyProperty.Register("AnalysisStartedDate", typeof(DateTime), typeof(PatientMultiAnalysisControl), new UIPropertyMetadata(null));
+        public static readonly DependencyProperty AnalysisStartedDateProperty = DependencyProperty.Register("AnalysisStartedDate", typeof(DateTime), typeof(PatientMultiAnalysisControl), new UIPropertyMetadata(default(DateTime)));
         public DateTime AnalysisStartedDate
         {
             get { return (DateTime)GetValue(AnalysisStartedDateProperty); }
             set { SetValue(AnalysisStartedDateProperty, value); }
         }
-        public static readonly DependencyProperty AnalysisEndedDateProperty = DependencyProperty.Register("AnalysisEndedDate", typeof(DateTime), typeof(PatientMultiAnalysisControl), new UIPropertyMetadata(null));
+        public static readonly DependencyProperty AnalysisEndedDateProperty = DependencyProperty.Register("AnalysisEndedDate", typeof(DateTime), typeof(PatientMultiAnalysisControl), new UIPropertyMetadata(default(DateTime)));
         public DateTime AnalysisEndedDate
         {
             get { return (DateTime)GetValue(AnalysisEndedDateProperty); }
@@ -56,21 +56,21 @@ namespace ZalneZa.MobilityMonitoring.Controls
             set { SetValue(MobilityToleranceConfigurationProperty, value); }
         }
 
-        public static readonly DependencyProperty DisplaySmallChangeOfPositionProperty = DependencyProperty.Register("DisplaySmallChangeOfPosition", typeof(bool), typeof(PatientMultiAnalysisControl), new UIPropertyMetadata(null));
+        public static readonly DependencyProperty DisplaySmallChangeOfPositionProperty = DependencyProperty.Register("DisplaySmallChangeOfPosition", typeof(bool), typeof(PatientMultiAnalysisControl), new UIPropertyMetadata(default(bool)));
         public bool DisplaySmallChangeOfPosition
         {
             get { return (bool)GetValue(DisplaySmallChangeOfPositionProperty); }
             set { SetValue(DisplaySmallChangeOfPositionProperty, value); }
         }
 
-        public static readonly DependencyProperty PatientIdProperty = DependencyProperty.Register("PatientId", typeof(Guid), typeof(PatientMultiAnalysisControl), new UIPropertyMetadata(null));
+        public static readonly DependencyProperty PatientIdProperty = DependencyProperty.Register("PatientId", typeof(Guid), typeof(PatientMultiAnalysisControl), new UIPropertyMetadata(default(Guid)));
         public Guid PatientId
         {
             get { return (Guid)GetValue(PatientIdProperty); }
             set { SetValue(PatientIdProperty, value); }
         }
 
-        public static readonly DependencyProperty MenuIdProperty = DependencyProperty.Register("MenuId", typeof(Guid), typeof(PatientMultiAnalysisControl), new UIPropertyMetadata(null));
+        public static readonly DependencyProperty MenuIdProperty = DependencyProperty.Register("MenuId", typeof(Guid), typeof(PatientMultiAnalysisControl), new UIPropertyMetadata(default(Guid)));
         public Guid MenuId
         {
             get { return (Guid)GetValue(MenuIdProperty); }
@@ -607,7 +607,7 @@ namespace ZalneZa.MobilityMonitoring.Controls
 
             Mouse.OverrideCursor = Cursors.Wait;
 
-            DateTime startDate = new DateTime(AnalysisStartedDate.Year, AnalysisStartedDate.Month, AnalysisStartedDate.Day, startHour, 0, 0).ToUniversalTime();
+            DateTime startDate = new DateTime(AnalysisStartedDate.ToLocalTime().Year, AnalysisStartedDate.ToLocalTime().Month, AnalysisStartedDate.ToLocalTime().Day, startHour, 0, 0).ToUniversalTime();
             DateTime endDate = startDate.AddHours(durationHours);
 
             AnalysisStartedDate = startDate;
