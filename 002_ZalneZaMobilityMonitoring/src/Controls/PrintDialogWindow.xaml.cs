@@ -81,10 +81,10 @@ namespace ZalneZa.MobilityMonitoring.Controls
             // add this offset to the chosen dates.
             StartHour = new TimeSpan(startDate.Hour, 0, 0);
             IntervalHours = intervalHours;
-            // The pickers show local dates, while StartHour is taken from startDate as it was
-            // passed in, before any conversion.
-            fromDatePicker.SelectedDate = startDate.ToLocalTime();
-            toDatePicker.SelectedDate = startDate.AddHours(intervalHours).ToLocalTime();
+            // The pickers show the dates of startDate as it was passed in, unconverted like
+            // StartHour, so From keeps the caller's time base (UTC for an analysis view).
+            fromDatePicker.SelectedDate = startDate;
+            toDatePicker.SelectedDate = startDate.AddHours(intervalHours);
         }
 
         void toDatePicker_SelectedDateChanged(object sender, RoutedEventArgs e)
