@@ -189,8 +189,8 @@ namespace ZalneZa.MobilityMonitoring.Controls
                     if (File.Exists(pdf_filename))
                     {
                         // A file that cannot be deleted, such as one that is open elsewhere,
-                        // triggers a retry prompt. Cancel leaves the method without closing the
-                        // window or setting LastOccurredException.
+                        // triggers a retry prompt. Cancel closes the window with a false result
+                        // without setting LastOccurredException.
                         bool deleted = false;
                         while (!deleted)
                         {
@@ -205,7 +205,11 @@ namespace ZalneZa.MobilityMonitoring.Controls
                                 // MessageBox.Show is called from the worker thread, so the prompt
                                 // has no owner window.
                                 MessageBoxResult mbResult = MessageBox.Show(msg, MMStringLib.StringLib.GeneratePatientAnalysisViewPdfCommand_unableToOverwriteTheFile_caption, MessageBoxButton.OKCancel, MessageBoxImage.Warning);
-                                if (mbResult == MessageBoxResult.Cancel) return;
+                                if (mbResult == MessageBoxResult.Cancel)
+                                {
+                                    CloseWindow(false);
+                                    return;
+                                }
                             }
                         }
                     }
