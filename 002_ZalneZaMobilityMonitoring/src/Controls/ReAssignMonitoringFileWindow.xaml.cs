@@ -166,8 +166,10 @@ namespace ZalneZa.MobilityMonitoring.Controls
                 else
                 {
                     // If patient creation is cancelled, the previous selection is restored. The
-                    // flag is still on here, so this change runs the handler once more.
-                    patientsComboBox.SelectedItem = e.RemovedItems[0];
+                    // flag is toggled so that restoring it is not handled as a new selection.
+                    recognize_patientsComboBox_SelectionChanged = false;
+                    patientsComboBox.SelectedItem = e.RemovedItems.Count > 0 ? e.RemovedItems[0] : null;
+                    recognize_patientsComboBox_SelectionChanged = true;
                 }
             }
         } 
