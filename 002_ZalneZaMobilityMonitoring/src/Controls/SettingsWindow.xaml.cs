@@ -692,8 +692,11 @@ namespace ZalneZa.MobilityMonitoring.Controls
 
                 bool passwordChanged;
 
-                // User settings are applied before system settings. When SaveUserSettings'
-                // validation fails, it assigns nothing to User and reports no password change.
+                // User settings are validated and applied before system settings. Two different
+                // passwords leave the dialog open with nothing saved.
+                if (!ValidateUserSettings())
+                    return;
+
                 SaveUserSettings(out passwordChanged);
 
                 if (User.IsAdmin)
