@@ -54,12 +54,12 @@ namespace ZalneZa.MobilityMonitoring.Controls
                                      DependencyProperty.Register("Visibility_Print",
                                      typeof(Visibility),
                                      typeof(SummeryAndEventsControl), 
-                                     new UIPropertyMetadata(null));
+                                     new UIPropertyMetadata(Visibility.Visible));
         public static readonly DependencyProperty Visibility_NoPrintProperty =
                                      DependencyProperty.Register("Visibility_NoPrint",
                                      typeof(Visibility),
                                      typeof(SummeryAndEventsControl),
-                                     new UIPropertyMetadata(null));
+                                     new UIPropertyMetadata(Visibility.Visible));
         public Visibility Visibility_Print
         {
             get { return (Visibility)GetValue(Visibility_PrintProperty); }
