@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -54,6 +55,44 @@ namespace NorvoRia.Tests
 			Assert.True(vm.Done.Wait(5000));
 			Assert.IsAssignableFrom<SocketException>(vm.Error);
 			Assert.Equal(ConnectionState.Disconnected, vm.ConnectionState);
+		}
+
+		/// <summary>Holds what a socket posts to the UI thread until the test runs it, as a busy UI thread does.</summary>
+		private class QueuedContext : SynchronizationContext
+		{
+			public readonly BlockingCollection<Action> Posted = new BlockingCollection<Action>();
+
+			public override void Post(SendOrPostCallback d, object state)
+			{
+				Posted.Add(() => d(state));
+			}
+		}
+
+		[Fact] // Disconnect pressed before the UI thread ran the connect's completion: it neither connects nor reports an error
+		public void ConnectCompletingAfterDisconnectIsIgnored()
+		{
+			var server = new WirelessServer(0);
+			server.Start();
+			var vm = new ViewModel { ServerAddress = "localhost:" + server.Port };
+			var context = new QueuedContext();
+			SynchronizationContext.SetSynchronizationContext(context);
+			try
+			{
+				vm.ConnectCommand.Execute(null);
+			}
+			finally
+			{
+				SynchronizationContext.SetSynchronizationContext(null);
+			}
+
+			Action completion;
+			Assert.True(context.Posted.TryTake(out completion, 5000));
+			vm.DisconnectCommand.Execute(null);
+			completion();
+			Assert.Null(vm.Error);
+			Assert.Null(vm.ConnectionOnConnected);
+			Assert.Equal(ConnectionState.Disconnected, vm.ConnectionState);
+			server.Stop();
 		}
 	}
 }

@@ -128,7 +128,7 @@ namespace WelvaLioServerToolsBase.ViewModel_Base
 
                 // The callback is wrapped while still on the calling thread, so ConnectCallback
                 // and its state changes run on the UI context.
-                Socket.BeginConnect(addr, port, new AsyncCallback(ConnectCallback).SyncContextCallback(), null);
+                Socket.BeginConnect(addr, port, new AsyncCallback(ConnectCallback).SyncContextCallback(), Socket);
             }
             catch (Exception ex)
             {
@@ -137,6 +137,13 @@ namespace WelvaLioServerToolsBase.ViewModel_Base
         }
         private void ConnectCallback(IAsyncResult ar)
         {
+            Socket sock = ar.AsyncState as Socket;
+            if (sock != Socket)
+            {
+                // Completion of an earlier attempt whose socket was already released.
+                try { sock?.EndConnect(ar); } catch { }
+                return;
+            }
             try
             {
                 // EndConnect rethrows any connect failure, which is routed to
