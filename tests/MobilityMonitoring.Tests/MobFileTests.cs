@@ -67,7 +67,7 @@ namespace MobilityMonitoring.Tests
             Assert.Throws<InvalidDataException>(() => MonitoringFileContent.Read(path));
         }
 
-        [Fact] // Jira MM-328: software 5.03, format 1.3, last line repeats the configuration; the checksum itself is right
+        [Fact] // known corrupt file: software 5.03, format 1.3, last line repeats the configuration; the checksum itself is right
         public void KnownCorruptFileIsRefusedThoughItsChecksumIsRight()
         {
             string path = Write("mm328.mob", "\n", "@MSC;5.03-6 04.03.10;1.3", "CRC32;858537FF", Config, Item1, "2;" + Config);

@@ -87,14 +87,14 @@ namespace ZalneZa.MobilityMonitoring.CRC
         /// <returns>true if the file is corrupt, false if the file seems to be ok</returns>
         public static bool isFileContentCorrupt(String filename)
         {
-            return isFileAffectedByJira_MM_328(filename);
+            return isKnownCorruptSoftware503File(filename);
         }
 
         /// <summary>
         /// A match needs software version 5.03 (text before '-'), file version 1.3, and a last line
         /// that matches the fixed text from its first ';' on.
         /// </summary>
-        private static bool isFileAffectedByJira_MM_328(string filename)
+        private static bool isKnownCorruptSoftware503File(string filename)
         {
             /* Eigenschaften der Datei:
                * 1. Zeile Format: '@MSC;5.03-6 04.03.10;1.3'
