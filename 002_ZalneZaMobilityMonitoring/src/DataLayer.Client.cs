@@ -75,8 +75,8 @@ namespace ZalneZa.MobilityMonitoring
                 && c.ClientType == 1);
             if (clientFromDatabase.Any())
             {
-                Client currentClientFromDatabase = clientFromDatabase.First();
-                return currentClientFromDatabase;
+                return clientFromDatabase.First();
+
             }
             return null;
         }

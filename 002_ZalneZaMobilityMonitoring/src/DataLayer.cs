@@ -158,8 +158,7 @@ namespace ZalneZa.MobilityMonitoring
             get
             {
                 // Throws when the Settings table is empty.
-                var query = DataEntities.Settings.Select(c => c);
-                return query.First();
+                return DataEntities.Settings.Select(c => c).First();
             }
         }
 
@@ -213,8 +212,8 @@ namespace ZalneZa.MobilityMonitoring
             {
                 var sql = @"SELECT DatabaseVersion FROM [dbo].[Settings]";
                 // Throws if the trimmed text is not a valid version such as "1.2.3".
-                string newVersion = DataEntities.ExecuteStoreQuery<string>(sql).First().Trim();
-                return new Version(newVersion);
+                string storedVersion = DataEntities.ExecuteStoreQuery<string>(sql).First().Trim();
+                return new Version(storedVersion);
             }
         }
 
@@ -227,8 +226,8 @@ namespace ZalneZa.MobilityMonitoring
             {
                 // Database name of the underlying store connection, used to look up the database
                 // in sys.databases.
-                String dataSource = ((EntityConnection)DataEntities.Connection).StoreConnection.Database;
-                return dataSource;
+                return ((EntityConnection)DataEntities.Connection).StoreConnection.Database;
+
             }
         }
 

@@ -49,7 +49,8 @@ namespace ZalneZa.MobilityMonitoring.CRC
                     // ReadLine strips the terminator, so every line is hashed with a single "\n"
                     // whether the file uses CRLF or LF.
                     string sLine = sr.ReadLine() + "\n";
-                    byte[] bLine = cTempEnc.GetBytes(sLine).ToArray();
+                    byte[] bLine = cTempEnc.GetBytes(sLine);
+
                     int cbInBytes = cTempEnc.GetByteCount(sLine);
 
                     // Round up the length of string to a multiple of 4 by adding 0 (4 byte) blocks to the end of the string. From C standard
@@ -73,9 +74,7 @@ namespace ZalneZa.MobilityMonitoring.CRC
                 CRCTool cCRC = new CRCTool();
                 cCRC.Init(CRCTool.CRCCode.CRC32_STM);
                 // Only the filled part of the buffer is hashed.
-                var options = bBytes.Take(iByteCnt);
-
-                UInt32 iChecksum = cCRC.calc(options);
+                UInt32 iChecksum = cCRC.calc(bBytes.Take(iByteCnt));
 
                 return iChecksum == iChecksumExpected;
             }

@@ -44,9 +44,8 @@ namespace ZalneZa.MobilityMonitoring
 		{
 			get 
 			{
-				DateTime date = Date;
-				date = date.ToLocalTime();
-				return date.ToString("d", System.Globalization.CultureInfo.CurrentCulture);
+				return Date.ToLocalTime().ToString("d", System.Globalization.CultureInfo.CurrentCulture);
+
 			}
 		}
 	}

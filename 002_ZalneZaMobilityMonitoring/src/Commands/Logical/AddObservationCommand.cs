@@ -30,8 +30,8 @@ namespace ZalneZa.MobilityMonitoring.Commands.Logical
         public void Execute(object parameter)
         {
             AddObservationCommandParameter addObservationCommandParameter = parameter as AddObservationCommandParameter;
-            DateTime analStart = addObservationCommandParameter.AnalysisStartedDate;
-            DateTime analEnd = addObservationCommandParameter.AnalysisEndedDate;
+            DateTime start = addObservationCommandParameter.AnalysisStartedDate;
+            DateTime end = addObservationCommandParameter.AnalysisEndedDate;
             using (DataLayer dataLayer = new DataLayer())
             {
                 // The patient may have been removed by another client since the view was loaded;
@@ -43,9 +43,8 @@ namespace ZalneZa.MobilityMonitoring.Commands.Logical
                 }
                 try
                 {
-                    DateTime start = analStart;
-                    DateTime end = analEnd;
-                    List<Observation> existingObservations = dataLayer.GetObservationsByPatientId(addObservationCommandParameter.PatientId, start, end);
+                    List<Observation>
+ existingObservations = dataLayer.GetObservationsByPatientId(addObservationCommandParameter.PatientId, start, end);
                     bool doEdit = true;
                     // If observations already overlap the period, the user manages them in a
                     // dialog first; only an accepted dialog lets the new observation be added.

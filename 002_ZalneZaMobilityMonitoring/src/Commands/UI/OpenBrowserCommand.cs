@@ -36,8 +36,8 @@ namespace ZalneZa.MobilityMonitoring.Commands.UI
             String parameterURL = parameter as String;
 
             // Take care for translatable websites..
-            string use_c_name = LocalizationManager.CurrentUserMainCultureName;
-            parameterURL = parameterURL.Replace("{!culture!}", use_c_name);
+            parameterURL = parameterURL.Replace("{!culture!}", LocalizationManager.CurrentUserMainCultureName);
+
 
             // The address is opened by the shell, which uses the system's default program for it.
             System.Diagnostics.Process.Start(parameterURL);
