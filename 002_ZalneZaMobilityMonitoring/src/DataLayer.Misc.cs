@@ -33,10 +33,10 @@ namespace ZalneZa.MobilityMonitoring
                 {
                     /*Perform your update, insert and delete operations within a transaction, e.g.
                     using ExecuteStoreCommand, which exists in the default EntityFramework file.*/
-                    string sqlUpdate = "DELETE FROM MonitoringItem WHERE MonitoringFileId = {0}";
+                    string sqlDelete = "DELETE FROM MonitoringItem WHERE MonitoringFileId = {0}";
                     // Returns the number of rows removed; a file with no samples adds zero and
                     // still commits an empty transaction.
-                    int itemsDeleted = DataEntities.ExecuteStoreCommand(sqlUpdate, deletedMonitoringFile.MonitoringFileId);
+                    int itemsDeleted = DataEntities.ExecuteStoreCommand(sqlDelete, deletedMonitoringFile.MonitoringFileId);
                     totalNumberOfMonitoringItemsDeleted += itemsDeleted;
                     transaction.Commit();
                 }
@@ -81,8 +81,8 @@ namespace ZalneZa.MobilityMonitoring
                     {
                         /*Perform your update, insert and delete operations within a transaction, e.g.
                         using ExecuteStoreCommand, which exists in the default EntityFramework file.*/
-                        string sqlUpdate = "DELETE FROM MonitoringFile WHERE MonitoringFileId = {0}";
-                        DataEntities.ExecuteStoreCommand(sqlUpdate, fileToDelete.MonitoringFileId);
+                        string sqlDelete = "DELETE FROM MonitoringFile WHERE MonitoringFileId = {0}";
+                        DataEntities.ExecuteStoreCommand(sqlDelete, fileToDelete.MonitoringFileId);
                         deletesCount++;
                     }
                 }
@@ -122,8 +122,8 @@ namespace ZalneZa.MobilityMonitoring
                 {
                     /*Perform your update, insert and delete operations within a transaction, e.g.
                     using ExecuteStoreCommand, which exists in the default EntityFramework file.*/
-                    string sqlUpdate = "DELETE TOP (100) FROM LogEntry WHERE Time < {0}";
-                    affectedRows = DataEntities.ExecuteStoreCommand(sqlUpdate, enterTimeLowerLimit);
+                    string sqlDelete = "DELETE TOP (100) FROM LogEntry WHERE Time < {0}";
+                    affectedRows = DataEntities.ExecuteStoreCommand(sqlDelete, enterTimeLowerLimit);
                     deletesCount += affectedRows;
                 }
                 while (affectedRows > 0);
@@ -165,14 +165,14 @@ namespace ZalneZa.MobilityMonitoring
         /// Returns a MonitoringDevice object from database if it exists and matches the given device name.
         /// Returns null otherwise.
         /// </summary>
-        /// <param name="deviceI"></param>
+        /// <param name="deviceId"></param>
         /// <returns></returns>
-        public MonitoringDevice GetMonitoringDeviceByName(string deviceI)
+        public MonitoringDevice GetMonitoringDeviceByName(string deviceId)
         {
             // The stored DeviceId is trimmed before comparing but the argument is not, so an
             // argument with surrounding spaces never matches.
             IOrderedQueryable<MonitoringDevice> monitoringDevices = DataEntities.MonitoringDevices
-                .Where(c => deviceI == c.DeviceId.Trim())
+                .Where(c => deviceId == c.DeviceId.Trim())
                 .OrderBy(c => c.DeviceId);
             if (monitoringDevices.Count() > 0)
             {

@@ -55,11 +55,11 @@ namespace ZalneZa.MobilityMonitoring
             int mininmalCounter = 1;
             while (mininmalCounter > -2)
             {
-                IQueryable<DateTime> bestMonitoringItem = (DataEntities.MonitoringItems.Where(i => i.MonitoringFileId == monitoringFileId && i.Counter >= mininmalCounter).OrderBy(i => i.Time).Select(i => i.Time));
-                DateTime monitoringItem;
+                IQueryable<DateTime> itemTimes = (DataEntities.MonitoringItems.Where(i => i.MonitoringFileId == monitoringFileId && i.Counter >= mininmalCounter).OrderBy(i => i.Time).Select(i => i.Time));
+                DateTime itemTime;
                 try
                 {
-                    monitoringItem = bestMonitoringItem.First();
+                    itemTime = itemTimes.First();
                 }
                 catch (Exception e)
                 {
@@ -67,7 +67,7 @@ namespace ZalneZa.MobilityMonitoring
                     lastException = e;
                     continue;
                 }
-                return monitoringItem;
+                return itemTime;
             }
             throw lastException;
         }
@@ -86,11 +86,11 @@ namespace ZalneZa.MobilityMonitoring
             int mininmalCounter = 1;
             while (mininmalCounter > -2)
             {
-                IQueryable<DateTime> bestMonitoringItem = (DataEntities.MonitoringItems.Where(i => i.MonitoringFileId == monitoringFileId && i.Counter >= mininmalCounter).OrderByDescending(i => i.Time).Select(i => i.Time));
-                DateTime monitoringItem;
+                IQueryable<DateTime> itemTimes = (DataEntities.MonitoringItems.Where(i => i.MonitoringFileId == monitoringFileId && i.Counter >= mininmalCounter).OrderByDescending(i => i.Time).Select(i => i.Time));
+                DateTime itemTime;
                 try
                 {
-                    monitoringItem = bestMonitoringItem.First();
+                    itemTime = itemTimes.First();
                 }
                 catch (Exception e)
                 {
@@ -98,7 +98,7 @@ namespace ZalneZa.MobilityMonitoring
                     lastException = e;
                     continue;
                 }
-                return monitoringItem;
+                return itemTime;
             }
             throw lastException;
         }

@@ -18,8 +18,8 @@ namespace ZalneZa.MobilityMonitoring
             // Uses local time, so LastConnection must be stored in local time for the window to be
             // right, e.g. 6 hours before now when includeDeviceInLiveViewHours is 6.
             DateTime latelyEnds = DateTime.Now.AddHours(-1 * Configuration.Settings.includeDeviceInLiveViewHours);
-            IQueryable<MonitoringDevice> deviceIdsWithrecntlyConnections = DataEntities.MonitoringDevices.Where(c => c.LastConnection != null && c.LastConnection.Value > latelyEnds);
-            return deviceIdsWithrecntlyConnections.ToList();
+            IQueryable<MonitoringDevice> recentlyConnectedDevices = DataEntities.MonitoringDevices.Where(c => c.LastConnection != null && c.LastConnection.Value > latelyEnds);
+            return recentlyConnectedDevices.ToList();
         }
 
         /// <summary>

@@ -25,11 +25,11 @@ namespace ZalneZa.MobilityMonitoring.Converters {
             if ( key != null && !String.IsNullOrWhiteSpace( key ) ) {
                 // With no name, the key stands alone without brackets. For example, key "42" only
                 // gives "42", while "Ann", "Lee" and "42" give "Ann, Lee (42)".
-                var bInsertBrackets = String.IsNullOrWhiteSpace( ret );
-                if ( !bInsertBrackets )
+                var bKeyStandsAlone = String.IsNullOrWhiteSpace( ret );
+                if ( !bKeyStandsAlone )
                     ret += " (";
                 ret += key.Trim();
-                if ( !bInsertBrackets )
+                if ( !bKeyStandsAlone )
                     ret += ")";
             }
 

@@ -19,9 +19,9 @@ namespace ZalneZa.MobilityMonitoring.WirelessServerUpdates
                         if (parts.Length < 3)
                             continue;
                         var version = parts[0];
-                        var patchVersion = parts[1];
-                        var langcode = parts[2];
-                        if (!dal.DoesWirelessServerUpdatealreadyExist(version, patchVersion, langcode))
+                        var buildType = parts[1];
+                        var updateFromVersion = parts[2];
+                        if (!dal.DoesWirelessServerUpdatealreadyExist(version, buildType, updateFromVersion))
                         {
                             byte[] installer;
                             try
@@ -55,7 +55,7 @@ namespace ZalneZa.MobilityMonitoring.WirelessServerUpdates
 
                             try
                             {
-                                dal.AddWirelessServerUpdate(version, patchVersion, langcode, installer, signature);
+                                dal.AddWirelessServerUpdate(version, buildType, updateFromVersion, installer, signature);
                                 Logger.Log(LogType.WirelessServerUpdate, "New wireless server update " + version + " written to the database.");
                             }
                             catch (System.Exception ex)

@@ -163,11 +163,11 @@ namespace ZalneZa.MobilityMonitoring.Commands.Logical
         {
             try
             {
-                RegistryKey myKey = Registry.CurrentUser.OpenSubKey(
+                RegistryKey packageMetadataKey = Registry.CurrentUser.OpenSubKey(
                 "Software\\Classes\\Software\\Microsoft\\Windows\\CurrentVersion\\Deployment\\SideBySide\\2.0\\PackageMetadata", true);
-                if (myKey != null)
+                if (packageMetadataKey != null)
                 {
-                    SearchAndDestroy(myKey);
+                    ClearPendingDeployments(packageMetadataKey);
                 }
             }
             catch (Exception e)
@@ -185,7 +185,7 @@ namespace ZalneZa.MobilityMonitoring.Commands.Logical
         /// Walks the key and all subkeys recursively and overwrites matching PendingDeployment
         /// values with two zero bytes.
         /// </summary>
-        private void SearchAndDestroy(RegistryKey key)
+        private void ClearPendingDeployments(RegistryKey key)
         {
             string[] valueNames = key.GetValueNames();
             foreach(string valueName in valueNames)
@@ -201,7 +201,7 @@ namespace ZalneZa.MobilityMonitoring.Commands.Logical
             {
                 // Subkeys are reopened writable from HKEY_CURRENT_USER by name because the key's
                 // full name includes that root prefix.
-                SearchAndDestroy(Registry.CurrentUser.OpenSubKey(key.Name.Replace("HKEY_CURRENT_USER\\", "") + "\\" + subkeyStr, true));
+                ClearPendingDeployments(Registry.CurrentUser.OpenSubKey(key.Name.Replace("HKEY_CURRENT_USER\\", "") + "\\" + subkeyStr, true));
             }
         }
     }

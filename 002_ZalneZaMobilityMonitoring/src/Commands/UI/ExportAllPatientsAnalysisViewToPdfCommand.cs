@@ -29,7 +29,7 @@ namespace ZalneZa.MobilityMonitoring.Commands.UI
         {
             // Stays false here, so every patient gets one page per display day and the pages are
             // always merged into one file per patient.
-            bool SingleDocumentIsNotNeeded = false;
+            bool SingleDocument = false;
 
             String FolderPath = String.Empty;
             ZalneZa.MobilityMonitoring.Converters.PrintPatientAnalysisViewCommandParameter PrintPatientAnalysisViewCommandParameterVar =
@@ -62,14 +62,14 @@ namespace ZalneZa.MobilityMonitoring.Commands.UI
 
 
                 System.Collections.Generic.List<Patient> LoggedInUsersPatients = DatalayerVar.GetPatientsAccessableByUserDepartments(Configuration.CurrentlyLoggedInUserId);
-                foreach (Patient i in LoggedInUsersPatients)
+                foreach (Patient PatientVar in LoggedInUsersPatients)
                 {
                     // Patients of the sample department are never exported, even when the user's
                     // departments give access to them.
-                    if (i.DepartmentId == Configuration.SAMPLE_DEPARTMENT_ID) // skip patients in sample department
+                    if (PatientVar.DepartmentId == Configuration.SAMPLE_DEPARTMENT_ID) // skip patients in sample department
                         continue;
 
-                    PrintPatientAnalysisViewCommandParameterVar.PatientId = i.PatientId;
+                    PrintPatientAnalysisViewCommandParameterVar.PatientId = PatientVar.PatientId;
 
                     DateTime MonitoringStart;
                     DateTime MonitoringEnd;
@@ -92,11 +92,11 @@ namespace ZalneZa.MobilityMonitoring.Commands.UI
                     {
                         // A patient with no monitoring file has no range to print and is skipped
                         // without a message.
-                        if (DatalayerVar.GetOldestMonitoringFileByPatientId(i.PatientId) == null)
+                        if (DatalayerVar.GetOldestMonitoringFileByPatientId(PatientVar.PatientId) == null)
                             continue; // skip if there are no monitoring files found
 
-                        MonitoringStart = DatalayerVar.GetOldestMonitoringFileByPatientId(i.PatientId).MonitoringStartedAt;
-                        MonitoringEnd = DatalayerVar.GetLatestMonitoringFileByPatientId(i.PatientId).MonitoringEndedAt;
+                        MonitoringStart = DatalayerVar.GetOldestMonitoringFileByPatientId(PatientVar.PatientId).MonitoringStartedAt;
+                        MonitoringEnd = DatalayerVar.GetLatestMonitoringFileByPatientId(PatientVar.PatientId).MonitoringEndedAt;
                         // Whole days between the first start and the last end, plus one. Example:
                         // start on the 1st at 10:00, end on the 3rd at 08:00 gives 1 whole day
                         // plus 1, so 2 pages before the adjustments below.
@@ -125,7 +125,7 @@ namespace ZalneZa.MobilityMonitoring.Commands.UI
                         // Patient number, last name and first name in the form "Lastname,
                         // Firstname (number)"; illegal file name characters are turned into
                         // underscores next.
-                        FileName = String.Format("{1}, {2} ({0})", i.PatientNumber, i.Lastname, i.Firstname); // win7 compatibility
+                        FileName = String.Format("{1}, {2} ({0})", PatientVar.PatientNumber, PatientVar.Lastname, PatientVar.Firstname); // win7 compatibility
                         FileName = String.Join("_", FileName.Split(System.IO.Path.GetInvalidFileNameChars())); // fix windows7-illegal chars
 
                         // The wait cursor is only reset after the whole loop, so it stays on
@@ -135,12 +135,12 @@ namespace ZalneZa.MobilityMonitoring.Commands.UI
                         OutputFileURIs = new List<String>();
 
                         MultiDocumentSeriesProgressBarIterationCount = NumberOfPages;
-                        if (SingleDocumentIsNotNeeded) MultiDocumentSeriesProgressBarIterationCount = 1;
+                        if (SingleDocument) MultiDocumentSeriesProgressBarIterationCount = 1;
                         TitleOfProgressBar = ZalneZa.MobilityMonitoring.MMStringLib.StringLib.PDFGeneration_ProgressbarTitle_MultipleDocuments;
                         ProgressWindowVar = new Controls.ProgressWindow(TitleOfProgressBar, Controls.ProgressWindowPropose.PFD);
                         // Fills OutputFileURIs with one temporary single-page PDF per day; these
                         // are merged and deleted further down.
-                        ProgressWindowVar.InitializeForPDF(i, PrintPatientAnalysisViewCommandParameterVar, MultiDocumentSeriesProgressBarIterationCount, NumberOfPages, SingleDocumentIsNotNeeded, FileName, FolderPath, ref OutputFileURIs);
+                        ProgressWindowVar.InitializeForPDF(PatientVar, PrintPatientAnalysisViewCommandParameterVar, MultiDocumentSeriesProgressBarIterationCount, NumberOfPages, SingleDocument, FileName, FolderPath, ref OutputFileURIs);
                         // A cancelled or failed progress window rethrows its last exception, which
                         // goes to the catch below for this patient only.
                         if (!ProgressWindowVar.ShowDialog().Value)
@@ -154,7 +154,7 @@ namespace ZalneZa.MobilityMonitoring.Commands.UI
                         // The department name becomes a subfolder of the chosen folder, with
                         // illegal file name characters replaced, so patients are grouped by
                         // department.
-                        CurrentOutPutDepFolder = String.Join("_", i.Department.Name.Split(System.IO.Path.GetInvalidFileNameChars())); // fix windows7-illegal chars
+                        CurrentOutPutDepFolder = String.Join("_", PatientVar.Department.Name.Split(System.IO.Path.GetInvalidFileNameChars())); // fix windows7-illegal chars
                         CurrentOutPutDepFolderPath = FolderPath + @"\" + CurrentOutPutDepFolder;
                         if (!System.IO.Directory.Exists(CurrentOutPutDepFolderPath))
                         {
@@ -189,7 +189,7 @@ namespace ZalneZa.MobilityMonitoring.Commands.UI
                     catch (Exception exc)
                     {
                         String LogText =
-                            "Error exporting analysis view of patient '" + i.Firstname + " " + i.Lastname + "' (" + i.PatientId + ") from " +
+                            "Error exporting analysis view of patient '" + PatientVar.Firstname + " " + PatientVar.Lastname + "' (" + PatientVar.PatientId + ") from " +
                             PrintPatientAnalysisViewCommandParameterVar.AnalysisStartedDate.ToString("g") + " to " +
                             PrintPatientAnalysisViewCommandParameterVar.AnalysisEndedDate.ToString("g") + " as PDF: " + exc.Message;
 

@@ -67,7 +67,7 @@ namespace ZalneZa.MobilityMonitoring.Commands.UI
             int NumberOfPages = 1; // default page count for single views
             bool SingleDocumentType = false; // type dictated by radio buttons
             bool SingleDocumentType_WasChanged = false; // changed from true to false, to get a pdf with all pages..
-            String BackupFileURINM = String.Empty;
+            String MergedFilePath = String.Empty;
 
             // ask for filename to save into
             try
@@ -99,10 +99,10 @@ namespace ZalneZa.MobilityMonitoring.Commands.UI
 
                         // The first page keeps the length of the current view but starts at the
                         // chosen From date; the dates are reset in finally.
-                        TimeSpan PrintIntervalTotalTimeSpanSeconds = Commandparameter.AnalysisEndedDate - Commandparameter.AnalysisStartedDate;
+                        TimeSpan ViewDuration = Commandparameter.AnalysisEndedDate - Commandparameter.AnalysisStartedDate;
 
                         Commandparameter.AnalysisStartedDate = PrintIntervalStart;
-                        Commandparameter.AnalysisEndedDate = PrintIntervalStart + PrintIntervalTotalTimeSpanSeconds;
+                        Commandparameter.AnalysisEndedDate = PrintIntervalStart + ViewDuration;
 
                         OriginalFileName = PrintDiagWin.From.ToString(DATE_FILENAME_FORMAT) + FILENAME__TO__SEPARATOR + PrintDiagWin.To.ToString(DATE_FILENAME_FORMAT);
                     }
@@ -160,7 +160,7 @@ namespace ZalneZa.MobilityMonitoring.Commands.UI
                         // The pages go to the temp folder, and the name the user picked is kept
                         // for the merged file.
                         OutputPath = System.IO.Path.GetTempPath();
-                        BackupFileURINM = OutputFileName;
+                        MergedFilePath = OutputFileName;
                     }
                 }
                 else
@@ -212,8 +212,8 @@ namespace ZalneZa.MobilityMonitoring.Commands.UI
                             OutputPDFVar.AddPage(InputPDFVar.Pages[0]);
                             System.IO.File.Delete(FileNameIter); // and delete, once done
                         }
-                        OutputPDFVar.Save(BackupFileURINM);
-                        OutputFileName = BackupFileURINM;
+                        OutputPDFVar.Save(MergedFilePath);
+                        OutputFileName = MergedFilePath;
                     }
 
                     // Explorer opens with the written file selected, or the folder when separate

@@ -41,20 +41,20 @@ namespace ZalneZa.MobilityMonitoring.Commands.UI
                     return;
                 }
 
-                OpenReAssignMonitoringFileCommandParameter cvmi = parameter as OpenReAssignMonitoringFileCommandParameter;
+                OpenReAssignMonitoringFileCommandParameter reAssignParameter = parameter as OpenReAssignMonitoringFileCommandParameter;
 
                 // Any one missing file aborts the whole reassignment, since another client may
                 // have deleted it.
-                foreach (MonitoringFile mc in cvmi.MonitoringFiles)
+                foreach (MonitoringFile monitoringFile in reAssignParameter.MonitoringFiles)
                 {
-                    if (!dataLayer.MonitoringFileExists(mc.MonitoringFileId))
+                    if (!dataLayer.MonitoringFileExists(monitoringFile.MonitoringFileId))
                     {
                         System.Windows.MessageBox.Show(StringLib.Database_ObjectNotFound_message, StringLib.Database_ObjectNotFound_caption, MessageBoxButton.OK, MessageBoxImage.Hand);
                         return;
                     }
                 }		
 
-                ReAssignMonitoringFileWindow ramfw = new ReAssignMonitoringFileWindow(cvmi.MonitoringFiles, cvmi.Model);
+                ReAssignMonitoringFileWindow ramfw = new ReAssignMonitoringFileWindow(reAssignParameter.MonitoringFiles, reAssignParameter.Model);
 
                 ramfw.Owner = Configuration.MainWindow;
                 ramfw.ShowDialog();
