@@ -248,7 +248,7 @@ namespace ZalneZa.MobilityMonitoring.Controls
                     leftSplitterGrid.Height = 15;
                     leftSplitterGrid.Margin = new Thickness(0, 10, 0, 0);
 
-                    double minutes = (double)item.DisplayTime().Subtract(AnalysisStartTime).TotalMinutes;
+                    double minutes = item.DisplayTime().Subtract(AnalysisStartTime).TotalMinutes;
                     // Percentage of the period before the marker. Example: at 30 minutes into 120
                     // this is 25, and the second column gets 75. An item outside the period gives
                     // a negative weight.
@@ -307,7 +307,7 @@ namespace ZalneZa.MobilityMonitoring.Controls
                     leftSplitterGrid.Height = 15;
                     leftSplitterGrid.Margin = new Thickness(0, 10, 0, 0);
 
-                    double minutes = (double)item.DisplayTime().Subtract(AnalysisStartTime).TotalMinutes;
+                    double minutes = item.DisplayTime().Subtract(AnalysisStartTime).TotalMinutes;
                     double percentValue = ((double)100 * minutes) / totalMinutes;
 
                     leftSplitterGrid.ColumnDefinitions.Add(new ColumnDefinition()
@@ -406,7 +406,7 @@ namespace ZalneZa.MobilityMonitoring.Controls
                     leftSplitterGrid.Height = 15;
                     leftSplitterGrid.Margin = new Thickness(0, 10, 0, 0);
 
-                    double minutes = (double)item.DisplayTime().Subtract(AnalysisStartTime).TotalMinutes;
+                    double minutes = item.DisplayTime().Subtract(AnalysisStartTime).TotalMinutes;
                     double percentValue = ((double)100 * minutes) / totalMinutes;
 
                     leftSplitterGrid.ColumnDefinitions.Add(new ColumnDefinition()
@@ -671,7 +671,7 @@ namespace ZalneZa.MobilityMonitoring.Controls
                      leftSplitterGrid.Height = 15;
                      leftSplitterGrid.Margin = new Thickness(0, 10, 0, 0);
 
-                     double minutes = (double)item.DisplayTime().Subtract(AnalysisStartTime).TotalMinutes;
+                     double minutes = item.DisplayTime().Subtract(AnalysisStartTime).TotalMinutes;
                      double percentValue = ((double)100 * minutes) / totalMinutes;
 
                      leftSplitterGrid.ColumnDefinitions.Add(new ColumnDefinition()

@@ -67,8 +67,8 @@ namespace ZalneZa.MobilityMonitoring.Controls
         {
             // Reset both borders first so a previous failed attempt does not leave them red after
             // the entries are corrected.
-            this.passwortTextBox.BorderBrush = this.standardBorderBrush as Brush;
-            this.repeatPasswortTextBox.BorderBrush = this.standardBorderBrush as Brush;
+            this.passwortTextBox.BorderBrush = this.standardBorderBrush;
+            this.repeatPasswortTextBox.BorderBrush = this.standardBorderBrush;
 
             // An empty password is rejected even when both boxes match, and the comparison is
             // case-sensitive.

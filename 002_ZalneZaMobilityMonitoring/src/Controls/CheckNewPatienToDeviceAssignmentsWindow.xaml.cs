@@ -116,15 +116,12 @@ namespace ZalneZa.MobilityMonitoring.Controls
             {
                 if (this.DeviceId.Contains("_"))
                 {
-                    var res = this.DeviceId.Split("_".ToCharArray())[2];
-
-                    return res;
+                    return this.DeviceId.Split("_".ToCharArray())[2];
                 }
                 else
                 {
-                    var res = this.DeviceId.Split(".".ToCharArray())[2];
+                    return this.DeviceId.Split(".".ToCharArray())[2];
 
-                    return res;
                 }
 
             }

@@ -63,7 +63,7 @@ namespace ZalneZa.MobilityMonitoring.Controls
 
         public new object CommandParameter
         {
-            get { return (object)GetValue(CommandParameterProperty); }
+            get { return GetValue(CommandParameterProperty); }
             set { SetValue(CommandParameterProperty, value); }
         }
 

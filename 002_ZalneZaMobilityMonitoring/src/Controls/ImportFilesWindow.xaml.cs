@@ -23,7 +23,7 @@ namespace ZalneZa.MobilityMonitoring.Controls
         {
             this.importPath = importPath;
             InitializeComponent();
-            Owner = Configuration.MainWindow as Window;
+            Owner = Configuration.MainWindow;
 
             // The combo helper is shared, so it is reset and the question-mark and
             // different-patient entries are switched off before this dialog's combos are built.

@@ -39,7 +39,7 @@ namespace ZalneZa.MobilityMonitoring.Controls
             // The size and the owner are set after InitializeComponent, because the main window
             // must exist to supply its size.
             InitializeComponent();
-            Owner = (Window)Configuration.MainWindow;
+            Owner = Configuration.MainWindow;
             SetWindowHight();
             datePicker.SelectedDate = DateTime.Now;
             descriptionTextBox.MaxLength = Configuration.Settings.maxCommentLength;

@@ -25,7 +25,7 @@ namespace ZalneZa.MobilityMonitoring.Controls
             this.departmentId = departmentId;
 
             InitializeComponent();
-            Owner = (Window)Configuration.MainWindow;
+            Owner = Configuration.MainWindow;
             standardBorderBrush = departmentNameTextBox.BorderBrush;
 
             SetWindowHight();

@@ -13,7 +13,7 @@ namespace ZalneZa.MobilityMonitoring.Controls
         public ManageMonitoringToleranceWindow()
         {
             InitializeComponent();
-            Owner = (Window)Configuration.MainWindow;
+            Owner = Configuration.MainWindow;
         }
 
         /// <summary>

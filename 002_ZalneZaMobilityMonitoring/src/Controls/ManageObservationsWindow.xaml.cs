@@ -26,7 +26,7 @@ namespace ZalneZa.MobilityMonitoring.Controls
             this.observationEnd = observationEnd;
 
             InitializeComponent();
-            Owner = (Window)Configuration.MainWindow;
+            Owner = Configuration.MainWindow;
             SetWindowHight();
             //--Load the observations----
             FillObservationsListView();

@@ -453,7 +453,7 @@ namespace ZalneZa.MobilityMonitoring.Controls
                         // Only sustained runs are highlighted: at least 45 minutes for too high
                         // and at least 60 minutes for too low. Shorter runs and OK runs still get
                         // a transparent column to keep the later columns in place.
-                        if (((int)lastMAstate.Value == (int)MicroactivityInfo.TooHigh && minutesPassed >= 45)
+                        if ((lastMAstate.Value == MicroactivityInfo.TooHigh && minutesPassed >= 45)
                             || (lastMAstate.Value == MicroactivityInfo.TooLow && minutesPassed >= 60))
                         {
                             color = Colors.DarkKhaki;
@@ -1221,7 +1221,7 @@ namespace ZalneZa.MobilityMonitoring.Controls
                 if (currentTime.Minute % TIMESCALEBASEMINUTES == 0)
                 {
                     //normal timescale item                    
-                    if (currentTime.Subtract(AnalysisStartTime).TotalMinutes >= 15)
+                    if (currentTime.Subtract(AnalysisStartTime).TotalMinutes >= TIMESCALEBASEMINUTES)
                     {
                         timePeriodSegments.Add(new TimePeriod() { TimeSpan = new TimeSpan(0, TIMESCALEBASEMINUTES, 0), IsHour = currentTime.Minute == 0, Hour = currentTime.ToLocalTime().Hour });
                     }
@@ -1238,7 +1238,7 @@ namespace ZalneZa.MobilityMonitoring.Controls
                     if (i == displayTimeSpan.TotalMinutes - 1)
                     {
                         //end part
-                        timePeriodSegments.Add(new TimePeriod() { TimeSpan = new TimeSpan(0, (int)currentTime.Minute % TIMESCALEBASEMINUTES, 0), IsHour = currentTime.Minute == 0, Hour = currentTime.ToLocalTime().Hour });
+                        timePeriodSegments.Add(new TimePeriod() { TimeSpan = new TimeSpan(0, currentTime.Minute % TIMESCALEBASEMINUTES, 0), IsHour = currentTime.Minute == 0, Hour = currentTime.ToLocalTime().Hour });
                         continue;
                     }
                 }
@@ -1280,7 +1280,7 @@ namespace ZalneZa.MobilityMonitoring.Controls
                 // A leading segment shorter than 15 minutes gets a column so the later ticks line
                 // up, but no tick, bar or label. Example: a start at 22:07 gives an 8-minute first
                 // segment ending at 22:15.
-                if (seg == 0 && timePeriodSegments[seg].TimeSpan.TotalMinutes < 15) continue;
+                if (seg == 0 && timePeriodSegments[seg].TimeSpan.TotalMinutes < TIMESCALEBASEMINUTES) continue;
 
                 #region Upper Time Scala Rendering (Tickmark upload the time elapsed timeline (thick one(night part), thin one(day part))
                 Rectangle horizLine = new Rectangle();

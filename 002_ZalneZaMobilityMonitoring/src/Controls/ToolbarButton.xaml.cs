@@ -71,7 +71,7 @@ namespace ZalneZa.MobilityMonitoring.Controls
 
         public object CommandParameter
         {
-            get { return (object)GetValue(CommandParameterProperty); }
+            get { return GetValue(CommandParameterProperty); }
             set { SetValue(CommandParameterProperty, value); }
         }
         public static readonly DependencyProperty CommandParameterProperty =
