@@ -146,7 +146,7 @@ namespace ZalneZa.MobilityMonitoring.Controls
            
             double totalMinutes = AnalysisEndedTime.Subtract(AnalysisStartTime).TotalMinutes;
 
-            byte? previousBedExitState = null;
+            byte? previousState = null;
             DateTime previousRectangleTime = AnalysisStartTime;
             int elementCounter = -1;
 
@@ -154,11 +154,11 @@ namespace ZalneZa.MobilityMonitoring.Controls
 
             // Seeds the look-ahead with the item at the exact start time. If there is none, the
             // first minute counts as no data.
-            var previousMonitoringItem = items.Where(c => c.DisplayTime().Equals(AnalysisStartTime)).FirstOrDefault();
-            var currentBedExitState = GetCurrentMobility_AlarmHour(previousMonitoringItem);
+            var nextMonitoringItem = items.Where(c => c.DisplayTime().Equals(AnalysisStartTime)).FirstOrDefault();
+            var nextState = GetCurrentMobility_AlarmHour(nextMonitoringItem);
             
             // One pass per minute of the period. oldValue is the state of the current minute and
-            // currentBedExitState is the state one minute ahead, so the interpolator can look at
+            // nextState is the state one minute ahead, so the interpolator can look at
             // the neighbours on both sides. Example: 08:00 to 10:00 gives 120 passes.
             for (int i = 0; i < totalMinutes; i++)
             {
@@ -168,25 +168,25 @@ namespace ZalneZa.MobilityMonitoring.Controls
                 // a whole minute is never found and that minute reads as no data (null). The
                 // seconds are stripped from the period bounds in Initialize so that this match
                 // lines up.
-                previousMonitoringItem = items.Where(c => c.DisplayTime().Equals(currentTime.AddMinutes(1))).FirstOrDefault();
-                var oldValue = currentBedExitState;
-                currentBedExitState = GetCurrentMobility_AlarmHour(previousMonitoringItem);
+                nextMonitoringItem = items.Where(c => c.DisplayTime().Equals(currentTime.AddMinutes(1))).FirstOrDefault();
+                var oldValue = nextState;
+                nextState = GetCurrentMobility_AlarmHour(nextMonitoringItem);
 
                 // In the first minute there is no earlier state to compare with, so no segment is
                 // closed; the first value only sets the reference state.
                 if (i == 0)
                 {
-                    previousBedExitState = oldValue;
+                    previousState = oldValue;
                 }
                 else
                 {
-                    oldValue = valueInterpolator.getInterpolationIfNeeded(oldValue, previousBedExitState, currentBedExitState);
+                    oldValue = valueInterpolator.getInterpolationIfNeeded(oldValue, previousState, nextState);
                 }
 
                 // A segment is closed when the state changes, and always at the last minute so the
                 // tail of the period is drawn. Because the close happens at currentTime, the last
                 // minute itself gets no column.
-                if (oldValue.Equals(previousBedExitState) == false || i == totalMinutes - 1)
+                if (oldValue.Equals(previousState) == false || i == totalMinutes - 1)
                 {
                     double minutesSinceLastRect = currentTime.Subtract(previousRectangleTime).TotalMinutes;
 
@@ -203,7 +203,7 @@ namespace ZalneZa.MobilityMonitoring.Controls
 
                     // Only minutes whose setting equals this row's hour value are drawn. Other
                     // values and missing data leave an empty column.
-                    if (previousBedExitState != null && (int)previousBedExitState == alarmHour)
+                    if (previousState != null && (int)previousState == alarmHour)
                     {
                         Rectangle rectangle = new Rectangle();
  
@@ -219,7 +219,7 @@ namespace ZalneZa.MobilityMonitoring.Controls
 
                 // The state taken over here is the interpolated value, not the raw one, so a gap
                 // that was filled in does not count as a change in the next minute.
-                previousBedExitState = oldValue;
+                previousState = oldValue;
             }
 
         }
@@ -466,33 +466,33 @@ namespace ZalneZa.MobilityMonitoring.Controls
 
             double totalMinutes = AnalysisEndedTime.Subtract(AnalysisStartTime).TotalMinutes;
 
-            byte? previousBedExitState = null;
+            byte? previousState = null;
             DateTime previousRectangleTime = AnalysisStartTime;
             int elementCounter = -1;
 
             var valueInterpolator = new MonitoringItemByteInterpolate();
 
-            var previousMonitoringItem = items.Where(c => c.DisplayTime().Equals(AnalysisStartTime)).FirstOrDefault();
-            var currentBedExitState = GetCurrentMobility_Function(previousMonitoringItem);
+            var nextMonitoringItem = items.Where(c => c.DisplayTime().Equals(AnalysisStartTime)).FirstOrDefault();
+            var nextState = GetCurrentMobility_Function(nextMonitoringItem);
             
             for (int i = 0; i < totalMinutes; i++)
             {
                 DateTime currentTime = AnalysisStartTime.AddMinutes((double)i);
 
-                previousMonitoringItem = items.Where(c => c.DisplayTime().Equals(currentTime.AddMinutes(1))).FirstOrDefault();
-                var oldValue = currentBedExitState;
-                currentBedExitState = GetCurrentMobility_Function(previousMonitoringItem);
+                nextMonitoringItem = items.Where(c => c.DisplayTime().Equals(currentTime.AddMinutes(1))).FirstOrDefault();
+                var oldValue = nextState;
+                nextState = GetCurrentMobility_Function(nextMonitoringItem);
 
                 if (i == 0)
                 {
-                    previousBedExitState = oldValue;
+                    previousState = oldValue;
                 }
                 else
                 {
-                    oldValue = valueInterpolator.getInterpolationIfNeeded(oldValue, previousBedExitState, currentBedExitState);
+                    oldValue = valueInterpolator.getInterpolationIfNeeded(oldValue, previousState, nextState);
                 }
 
-                if (oldValue.Equals(previousBedExitState) == false || i == totalMinutes - 1)
+                if (oldValue.Equals(previousState) == false || i == totalMinutes - 1)
                 {
                     double minutesSinceLastRect = currentTime.Subtract(previousRectangleTime).TotalMinutes;
 
@@ -506,14 +506,14 @@ namespace ZalneZa.MobilityMonitoring.Controls
 
                     // A null state means there was no item for that minute even after
                     // interpolation, so the segment is hatched instead of coloured.
-                    if (previousBedExitState != null)
+                    if (previousState != null)
                     {
                         // This default colour is only visible if the branches below stop assigning
                         // a colour.
                         Color activeColor = Colors.Pink;
                         string activeToolTip = string.Empty;
 
-                        if (previousBedExitState > 0)
+                        if (previousState > 0)
                         {
                             activeToolTip = StringLib.AlarmAndSettingsControl_bedExitAlarm_on + Environment.NewLine + previousRectangleTime.ToLocalTime().ToString("HH:mm", CultureInfo.CurrentCulture) + " - " + currentTime.ToLocalTime().ToString("HH:mm", CultureInfo.CurrentCulture);
                             activeColor = (Color)ColorConverter.ConvertFromString(Configuration.Settings.controlSignalColor_2);
@@ -541,7 +541,7 @@ namespace ZalneZa.MobilityMonitoring.Controls
                     previousRectangleTime = currentTime;
                 }
 
-                previousBedExitState = oldValue;
+                previousState = oldValue;
             }
 
         }
@@ -572,16 +572,16 @@ namespace ZalneZa.MobilityMonitoring.Controls
 
             var valueInterpolator = new MonitoringItemByteInterpolate();
 
-            var previousMonitoringItem = items.Where(c => c.DisplayTime().Equals(AnalysisStartTime)).FirstOrDefault();
-            var currentBedExitState = GetCurrentBedExit_Funtion(previousMonitoringItem);
+            var nextMonitoringItem = items.Where(c => c.DisplayTime().Equals(AnalysisStartTime)).FirstOrDefault();
+            var nextBedExitState = GetCurrentBedExit_Funtion(nextMonitoringItem);
             
             for (int i = 0; i < totalMinutes; i++)
             {
                 DateTime currentTime = AnalysisStartTime.AddMinutes((double)i);
 
-                previousMonitoringItem = items.Where(c => c.DisplayTime().Equals(currentTime.AddMinutes(1))).FirstOrDefault();
-                var oldValue = currentBedExitState;
-                currentBedExitState = GetCurrentBedExit_Funtion(previousMonitoringItem);
+                nextMonitoringItem = items.Where(c => c.DisplayTime().Equals(currentTime.AddMinutes(1))).FirstOrDefault();
+                var oldValue = nextBedExitState;
+                nextBedExitState = GetCurrentBedExit_Funtion(nextMonitoringItem);
 
                 if (i == 0)
                 {
@@ -589,7 +589,7 @@ namespace ZalneZa.MobilityMonitoring.Controls
                 }
                 else
                 {
-                    oldValue = valueInterpolator.getInterpolationIfNeeded(oldValue, previousBedExitState, currentBedExitState);
+                    oldValue = valueInterpolator.getInterpolationIfNeeded(oldValue, previousBedExitState, nextBedExitState);
                 }
                 
 

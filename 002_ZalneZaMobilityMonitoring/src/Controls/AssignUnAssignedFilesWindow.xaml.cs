@@ -107,7 +107,7 @@ namespace ZalneZa.MobilityMonitoring.Controls
                 MonitoringDevicePreDefinition.AllMonitoringDevicePreDefinitions.Clear();
                 MonitoringDevicePreDefinition.AllMonitoringDevicePreDefinitions.AddRange(monitoringDevices);
 
-                List<MonitoringFilePreDefinition> needHelpfiles = new List<MonitoringFilePreDefinition>();
+                List<MonitoringFilePreDefinition> filesWithChosenPatient = new List<MonitoringFilePreDefinition>();
 
                 foreach (var monitoringDevice in monitoringDevices)
                 {
@@ -117,12 +117,12 @@ namespace ZalneZa.MobilityMonitoring.Controls
                         // by itself.
                         foreach (var monitoringFilePreDefinition in monitoringDevicePatientPreDefinition.MonitoringFilePreDefinitions.Where(c => c.PredefinedPatient.PatientId != PreDefinitionsComboBoxHelper.QuestionMarkId))
                         {
-                            needHelpfiles.Add(monitoringFilePreDefinition);
+                            filesWithChosenPatient.Add(monitoringFilePreDefinition);
                         }
                     }
                 }
 
-                bool aggigmentPossible = !needHelpfiles.Where(c => !c.AssignmentPossible).Any();
+                bool aggigmentPossible = !filesWithChosenPatient.Where(c => !c.AssignmentPossible).Any();
                 if (!aggigmentPossible)
                 {
                     AssignButton.IsEnabled = false;
@@ -508,20 +508,20 @@ namespace ZalneZa.MobilityMonitoring.Controls
         /// </summary>
         private void ManageMonitoringDevicePatientPreDefinitionPredefinedPatientVisability(MonitoringDevicePatientPreDefinition monitoringDevicePatientPreDefinition)
         {
-            Patient tmpPatient = null;
+            Patient commonPatient = null;
             bool differentResult = false;
 
             foreach (var monitoringFilePreDefinition in monitoringDevicePatientPreDefinition.MonitoringFilePreDefinitions)
             {
                 if (monitoringFilePreDefinition.PredefinedPatient != null)
                 {
-                    if (tmpPatient == null)
+                    if (commonPatient == null)
                     {
-                        tmpPatient = monitoringFilePreDefinition.PredefinedPatient;
+                        commonPatient = monitoringFilePreDefinition.PredefinedPatient;
                     }
                     else
                     {
-                        if (tmpPatient.PatientId != monitoringFilePreDefinition.PredefinedPatient.PatientId)
+                        if (commonPatient.PatientId != monitoringFilePreDefinition.PredefinedPatient.PatientId)
                         {
                             differentResult = true;
                         }
@@ -545,12 +545,12 @@ namespace ZalneZa.MobilityMonitoring.Controls
             }
             else
             {
-                // tmpPatient is null when no file has a patient, so this comparison then throws
+                // commonPatient is null when no file has a patient, so this comparison then throws
                 // unless the group's patient is also null.
-                if (monitoringDevicePatientPreDefinition.PredefinedPatient == null || monitoringDevicePatientPreDefinition.PredefinedPatient.PatientId != tmpPatient.PatientId)
+                if (monitoringDevicePatientPreDefinition.PredefinedPatient == null || monitoringDevicePatientPreDefinition.PredefinedPatient.PatientId != commonPatient.PatientId)
                 {
                     recognise_PatientComboBoxTop_SelectionChanged_Event = false;
-                    monitoringDevicePatientPreDefinition.PredefinedPatient = tmpPatient;
+                    monitoringDevicePatientPreDefinition.PredefinedPatient = commonPatient;
                     recognise_PatientComboBoxTop_SelectionChanged_Event = true;
                 }
             }

@@ -49,10 +49,10 @@ namespace ZalneZa.MobilityMonitoring.Controls
             progressBar.Visibility = System.Windows.Visibility.Collapsed;
         }
 
-        public InstallApplicationWindow(string downloadUrl, string saveUrl, string sqlConfigFilePath)
+        public InstallApplicationWindow(string downloadUrl, string savePath, string sqlConfigFilePath)
         {
             this.downloadUrl = downloadUrl;
-            this.saveUrl = saveUrl;
+            this.savePath = savePath;
             this.sqlConfigFilePath = sqlConfigFilePath;
             InitializeComponent();
             Owner = Configuration.MainWindow;
@@ -137,7 +137,7 @@ namespace ZalneZa.MobilityMonitoring.Controls
         #region SQL-Download
 
         private string downloadUrl = String.Empty;
-        private string saveUrl = String.Empty;
+        private string savePath = String.Empty;
         private string sqlConfigFilePath = String.Empty;
         private DispatcherTimer downloadTimer = null;
 
@@ -151,7 +151,7 @@ namespace ZalneZa.MobilityMonitoring.Controls
 
             client.DownloadProgressChanged += client_DownloadProgressChanged;
             client.DownloadFileCompleted += client_DownloadFileCompleted;
-            client.DownloadFileAsync(new Uri(downloadUrl), saveUrl);
+            client.DownloadFileAsync(new Uri(downloadUrl), savePath);
         }
 
         private void client_DownloadProgressChanged(object sender, System.Net.DownloadProgressChangedEventArgs e)
@@ -218,8 +218,8 @@ namespace ZalneZa.MobilityMonitoring.Controls
             {
                 Process installProcess = new Process();
 
-                installProcess.StartInfo.WorkingDirectory = Path.GetDirectoryName(saveUrl);
-                installProcess.StartInfo.FileName = saveUrl;
+                installProcess.StartInfo.WorkingDirectory = Path.GetDirectoryName(savePath);
+                installProcess.StartInfo.FileName = savePath;
                 installProcess.StartInfo.RedirectStandardOutput = true;
                 installProcess.StartInfo.UseShellExecute = false;
                 installProcess.StartInfo.CreateNoWindow = true;
@@ -280,7 +280,7 @@ namespace ZalneZa.MobilityMonitoring.Controls
                     try
                     {
                         //check if SQL Sever is 2012 and configure MixedMode
-                        bool sqlAuthIsMixedModeCompatible = true;
+                        bool mixedModeSwitchNeeded = true;
                         try
                         {
                             //QUERY MixedMode
@@ -288,13 +288,13 @@ namespace ZalneZa.MobilityMonitoring.Controls
                                                     SELECT CASE @AuthenticationMode    WHEN 1 THEN 'WinAuth'   WHEN 2 THEN 'MixedMode'   ELSE 'Unknown'  END as [Authentication Mode]";
                             var res = Configuration.DataEntities_Install.ExecuteStoreQuery<string>(q).FirstOrDefault();
                             if (res == "MixedMode")
-                                sqlAuthIsMixedModeCompatible = false;
+                                mixedModeSwitchNeeded = false;
                         }
                         catch
                         {
                         }
 
-                        if (sqlAuthIsMixedModeCompatible)
+                        if (mixedModeSwitchNeeded)
                         {
                             //CHANGE THE AUTHENTICATION MODE TO MIXED MODE
                             var q = @"USE [master]
@@ -474,10 +474,10 @@ namespace ZalneZa.MobilityMonitoring.Controls
                 Thread.Sleep(DB_UPDATE_TSK_WAIT_TIME);
                 currentDoneTasks++;
 
-                var gd = Guid.NewGuid();
+                var defaultDepartmentId = Guid.NewGuid();
                 var defaultDep = new Department
                 {
-                    DepartmentId = gd,
+                    DepartmentId = defaultDepartmentId,
                     Name = StringLib.ResourceManager.GetString("InitialDepartments_DefaultDepartment", new System.Globalization.CultureInfo(defaultCultureName)),
                     ActiveDirectoryGroupName = StringLib.ResourceManager.GetString("InitialDepartments_DefaultDepartment", new System.Globalization.CultureInfo(defaultCultureName))
                 };
@@ -486,12 +486,11 @@ namespace ZalneZa.MobilityMonitoring.Controls
                 {
                     DepartmentUserId = Guid.NewGuid(),
                     UserId = adminGuid,
-                    DepartmentId = gd
+                    DepartmentId = defaultDepartmentId
                 });
-                var gsd = Configuration.SAMPLE_DEPARTMENT_ID;
                 var sampleDep = new Department
                 {
-                    DepartmentId = gsd,
+                    DepartmentId = Configuration.SAMPLE_DEPARTMENT_ID,
                     Name = StringLib.ResourceManager.GetString("InitialDepartments_SampleData", new System.Globalization.CultureInfo(defaultCultureName)),
                     ActiveDirectoryGroupName = StringLib.ResourceManager.GetString("InitialDepartments_SampleData", new System.Globalization.CultureInfo(defaultCultureName))
                 };
@@ -506,7 +505,6 @@ namespace ZalneZa.MobilityMonitoring.Controls
                 currentDoneTasks++;
 
                 //create settings
-                var vstr = Configuration.CurrentVersion.ToString();
                 Configuration.DataEntities_Install.AddToSettings(new Setting
                 {
                     SettingsId = Guid.NewGuid(),
@@ -517,7 +515,8 @@ namespace ZalneZa.MobilityMonitoring.Controls
                     UsePasswords = false,
                     AllowImportFromDisk = false,
                     ClearUsbStickAfterImportDefault = defaultCShowSmallChangeOfPosition,
-                    DatabaseVersion = vstr,
+                    DatabaseVersion = Configuration.CurrentVersion.ToString(),
+
                     DisplayStartHour = startOperationalHour,
                     ShowSmallChangeOfPosition = defaultCShowSmallChangeOfPosition
                 });
@@ -1855,8 +1854,8 @@ namespace ZalneZa.MobilityMonitoring.Controls
             {
                 trx = initDbUpateTransaction(8);
 
-                byte startOperationalHour = _dal.DataEntities.ExecuteStoreQuery<byte>("SELECT DisplayTimeSpan FROM Settings").First();
-                byte operationalHoursPerDay = _dal.DataEntities.ExecuteStoreQuery<byte>("SELECT DisplayStartHour FROM Settings").First();
+                byte operationalHoursPerDay = _dal.DataEntities.ExecuteStoreQuery<byte>("SELECT DisplayTimeSpan FROM Settings").First();
+                byte startOperationalHour = _dal.DataEntities.ExecuteStoreQuery<byte>("SELECT DisplayStartHour FROM Settings").First();
                 bool defaultClearUsbStick = _dal.DataEntities.ExecuteStoreQuery<bool>("SELECT ClearUsbStickAfterImportDefault FROM Settings").First();
                 bool defaultShowSmallChangeOfPosition = _dal.DataEntities.ExecuteStoreQuery<bool>("SELECT ShowSmallChangeOfPosition FROM Settings").First();
                 string pdfSavePath = String.Empty;
@@ -1868,14 +1867,14 @@ namespace ZalneZa.MobilityMonitoring.Controls
 
                 string cmd = @"
                             ALTER TABLE [dbo].[User] 
-                            ADD [DisplayTimeSpan] [tinyint] NOT NULL DEFAULT '" + startOperationalHour.ToString() + "'";
+                            ADD [DisplayTimeSpan] [tinyint] NOT NULL DEFAULT '" + operationalHoursPerDay.ToString() + "'";
                 _dal.DataEntities.ExecuteStoreCommand(cmd);
                 currentDoneTasks++;
                 Thread.Sleep(DB_UPDATE_TSK_WAIT_TIME);
 
                 string cmd2 = @"
                             ALTER TABLE [dbo].[User] 
-                            ADD [DisplayStartHour] [tinyint] NOT NULL DEFAULT '" + operationalHoursPerDay.ToString() + "'";
+                            ADD [DisplayStartHour] [tinyint] NOT NULL DEFAULT '" + startOperationalHour.ToString() + "'";
                 _dal.DataEntities.ExecuteStoreCommand(cmd2);
                 currentDoneTasks++;
                 Thread.Sleep(DB_UPDATE_TSK_WAIT_TIME);

@@ -157,19 +157,19 @@ namespace ZalneZa.MobilityMonitoring.Controls
                 if (this.userId == Guid.Empty)
                 {
                     this.userId = Guid.NewGuid();
-                    string hmpas = "";
+                    string hashedPassword = "";
                     // Without passwords a hash of a fresh random Guid is stored, so the password
                     // column is always filled yet no typed password matches it.
                     if (!this.usePasswords)
-                        hmpas = Configuration.HashPassword(Guid.NewGuid().ToString());
+                        hashedPassword = Configuration.HashPassword(Guid.NewGuid().ToString());
                     else
-                        hmpas = Configuration.HashPassword(this.passwortTextBox.Password);
+                        hashedPassword = Configuration.HashPassword(this.passwortTextBox.Password);
 
                     User user = new User()
                     {
                         UserId = userId,
                         UserName = this.userNameTextBox.Text,
-                        Password = hmpas,
+                        Password = hashedPassword,
                         Culture = ((ComboBoxItem)this.cultureComboBox.SelectedItem).Tag.ToString(),
                         Activated = true,
                         IsAdmin = false,

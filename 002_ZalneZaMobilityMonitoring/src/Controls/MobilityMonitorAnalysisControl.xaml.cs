@@ -1075,9 +1075,9 @@ namespace ZalneZa.MobilityMonitoring.Controls
 
                     // A vertical wrap panel capped at the grid height of 40 px starts a new column
                     // of 8 px dots when too many events share one minute.
-                    WrapPanel innerSp = new WrapPanel() { Orientation = Orientation.Vertical, MaxHeight = 40 };
-                    innerSp.SetValue(Grid.ColumnProperty, lastColumnIndex);
-                    eventGrid.Children.Add(innerSp);
+                    WrapPanel eventDotsPanel = new WrapPanel() { Orientation = Orientation.Vertical, MaxHeight = 40 };
+                    eventDotsPanel.SetValue(Grid.ColumnProperty, lastColumnIndex);
+                    eventGrid.Children.Add(eventDotsPanel);
 
                     foreach (Event ev in eventList)
                     {
@@ -1100,7 +1100,7 @@ namespace ZalneZa.MobilityMonitoring.Controls
 
                         el.ToolTip = MonitoringEventsHelper.CreateEventTooltipDescription(ev);
 
-                        innerSp.Children.Add(el);
+                        eventDotsPanel.Children.Add(el);
                     }
                     #endregion
 
@@ -1247,20 +1247,20 @@ namespace ZalneZa.MobilityMonitoring.Controls
             #region Add Night Visualisation Atm
             // The calendar date is arbitrary and only carries the night start and end hours. When
             // the night crosses midnight, the end is moved to the next day.
-            DateTime nowStart = new DateTime(2000, 06, 15, (Int32)_dal.Settings.NightStartHour, 0, 0);
-            DateTime now = new DateTime(2000, 06, 15, (Int32)_dal.Settings.NightEndtHour, 0, 0);
-            if (nowStart > now) now = now.AddDays(1);
+            DateTime nightStart = new DateTime(2000, 06, 15, (Int32)_dal.Settings.NightStartHour, 0, 0);
+            DateTime nightEnd = new DateTime(2000, 06, 15, (Int32)_dal.Settings.NightEndtHour, 0, 0);
+            if (nightStart > nightEnd) nightEnd = nightEnd.AddDays(1);
 
-            List<Int32> nightStuff = new List<Int32>();
+            List<Int32> nightHours = new List<Int32>();
             // This collects the hours from night start up to but not including night end. Example:
             // 22 to 6 gives 22, 23, 0, 1, 2, 3, 4, 5. Equal start and end hours give an empty
             // list, so every tick is drawn in day colour.
             for (Int32 i = 0; i < 24; i++)
             {
-                DateTime t = nowStart.AddHours(i);
-                if (t < now)
+                DateTime t = nightStart.AddHours(i);
+                if (t < nightEnd)
                 {
-                    nightStuff.Add(t.Hour);
+                    nightHours.Add(t.Hour);
                     continue;
                 }
                 break;
@@ -1291,7 +1291,7 @@ namespace ZalneZa.MobilityMonitoring.Controls
                 horizLine.SetValue(Grid.ColumnProperty, seg + 1);
                 horizLine.SetValue(Grid.RowProperty, 1);
                 horizLine.Margin = new Thickness(0, -2, 0, 0);
-                if (nightStuff.Contains(timePeriodSegments[seg].Hour))
+                if (nightHours.Contains(timePeriodSegments[seg].Hour))
                 {
                     horizLine.Fill = new SolidColorBrush(Colors.Black);
                 }
@@ -1304,16 +1304,16 @@ namespace ZalneZa.MobilityMonitoring.Controls
                 // When the first drawn segment is already a night hour, its own column also gets a
                 // black bar, so the thick night line starts at the first tick instead of one
                 // column later.
-                if (isFirst && nightStuff.Contains(timePeriodSegments[seg].Hour))
+                if (isFirst && nightHours.Contains(timePeriodSegments[seg].Hour))
                 {
-                    Rectangle horizHallLine = new Rectangle();
-                    horizHallLine.Height = 2;
-                    horizHallLine.VerticalAlignment = VerticalAlignment.Top;
-                    horizHallLine.SetValue(Grid.ColumnProperty, seg);
-                    horizHallLine.SetValue(Grid.RowProperty, 1);
-                    horizHallLine.Margin = new Thickness(0, -2, 0, 0);
-                    horizHallLine.Fill = new SolidColorBrush(Colors.Black);
-                    timeLineGrid.Children.Add(horizHallLine);
+                    Rectangle leadingNightLine = new Rectangle();
+                    leadingNightLine.Height = 2;
+                    leadingNightLine.VerticalAlignment = VerticalAlignment.Top;
+                    leadingNightLine.SetValue(Grid.ColumnProperty, seg);
+                    leadingNightLine.SetValue(Grid.RowProperty, 1);
+                    leadingNightLine.Margin = new Thickness(0, -2, 0, 0);
+                    leadingNightLine.Fill = new SolidColorBrush(Colors.Black);
+                    timeLineGrid.Children.Add(leadingNightLine);
                 }
 
                 Rectangle topDownLine = new Rectangle();
@@ -1322,7 +1322,7 @@ namespace ZalneZa.MobilityMonitoring.Controls
                 topDownLine.SetValue(Grid.ColumnProperty, seg);
                 topDownLine.SetValue(Grid.RowProperty, 1);
                 topDownLine.Width = 2;
-                if (nightStuff.Contains(timePeriodSegments[seg].Hour))
+                if (nightHours.Contains(timePeriodSegments[seg].Hour))
                 {
                     topDownLine.Fill = new SolidColorBrush(Colors.Black);
                 }
@@ -1378,7 +1378,7 @@ namespace ZalneZa.MobilityMonitoring.Controls
                     {
                         // Labels of night hours keep the default foreground, and labels of day
                         // hours take the curve colour, matching the tick colours.
-                        if (nightStuff.Contains(timePeriodSegments[seg].Hour) == false)
+                        if (nightHours.Contains(timePeriodSegments[seg].Hour) == false)
                         {
                             lbl.Foreground = new SolidColorBrush((Color)ColorConverter.ConvertFromString(Properties.Settings.Default.microActivityCurveColor));
                         }
@@ -1409,9 +1409,9 @@ namespace ZalneZa.MobilityMonitoring.Controls
 
                 if (obsCenterTime >= AnalysisStartTime && obsCenterTime <= AnalysisEndedTime)
                 {// obs star in range
-                    Double currentPixelPointOfObservationCenter = obsCenterTime.Subtract(AnalysisStartTime).TotalMinutes;
+                    Double minutesToObservationCenter = obsCenterTime.Subtract(AnalysisStartTime).TotalMinutes;
 
-                    Double percentFromStart = (100 * currentPixelPointOfObservationCenter) / totalMinutes;
+                    Double percentFromStart = (100 * minutesToObservationCenter) / totalMinutes;
 
                     Grid grid = new Grid();
                     grid.SetValue(Grid.ColumnProperty, 0);

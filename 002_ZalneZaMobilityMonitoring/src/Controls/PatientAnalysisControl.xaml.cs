@@ -605,8 +605,8 @@ DependencyProperty.Register("DisplaySmallChangeOfPosition", typeof(bool), typeof
             {
                 // 130 and 700 pixels are reserved for the other header parts. For example, a
                 // 1200-pixel window leaves 370 pixels for the name.
-                double sideButtonsWidth = Configuration.MainWindow.Width - 130 - 700; //830
-                patientNameTextBlock.MaxWidth = sideButtonsWidth;
+                patientNameTextBlock.MaxWidth = Configuration.MainWindow.Width - 130 - 700; //830
+
             }
             catch { }
         }

@@ -239,10 +239,10 @@ namespace ZalneZa.MobilityMonitoring.Controls
                 // Tag is bound to the patient Id in the item template, so it holds a Guid.
                 var patientId = (Guid)grid.Tag;
 
-                MonitoringFileListControl monitoringFileListition = MonitoringFileListControl.GetControl(
+                MonitoringFileListControl monitoringFileListControl = MonitoringFileListControl.GetControl(
                     patientId
                     );
-                AppCommands.ManageMonitoringFileListVisibilityCommand.Execute(monitoringFileListition);
+                AppCommands.ManageMonitoringFileListVisibilityCommand.Execute(monitoringFileListControl);
             }
         }
 

@@ -314,22 +314,22 @@ namespace ZalneZa.MobilityMonitoring.Controls
         /// </summary>
         public void CalculateMaxTimeWithoutActivity(List<MonitoringItem> items)
         {
-            TimeSpan maxActivityTimeSpan = TimeSpan.Zero;
+            TimeSpan maxTimeWithoutActivity = TimeSpan.Zero;
             foreach (MonitoringItem item in items)
             {
-                if (item.Measures_LastActivity > maxActivityTimeSpan.TotalMinutes)
+                if (item.Measures_LastActivity > maxTimeWithoutActivity.TotalMinutes)
                 {
-                    maxActivityTimeSpan = new TimeSpan(0, item.Measures_LastActivity, 0);
+                    maxTimeWithoutActivity = new TimeSpan(0, item.Measures_LastActivity, 0);
                 }
             }
 
             string displayValue = string.Empty;
-            if (maxActivityTimeSpan.TotalDays >= 1)
+            if (maxTimeWithoutActivity.TotalDays >= 1)
             {
-                displayValue += ((int)maxActivityTimeSpan.TotalDays).ToString() + " " + MMStringLib.StringLib.SummeryAndEventsControl_days + " ";
+                displayValue += ((int)maxTimeWithoutActivity.TotalDays).ToString() + " " + MMStringLib.StringLib.SummeryAndEventsControl_days + " ";
             }
-            displayValue += maxActivityTimeSpan.Hours.ToString() + " " + MMStringLib.StringLib.SummeryAndEventsControl_hours + " ";
-            displayValue += maxActivityTimeSpan.Minutes.ToString() + " " + MMStringLib.StringLib.SummeryAndEventsControl_minutes;
+            displayValue += maxTimeWithoutActivity.Hours.ToString() + " " + MMStringLib.StringLib.SummeryAndEventsControl_hours + " ";
+            displayValue += maxTimeWithoutActivity.Minutes.ToString() + " " + MMStringLib.StringLib.SummeryAndEventsControl_minutes;
 
             this.maxDurationBetweenActivitiesTextBlock.Text = displayValue;
         }
