@@ -49,8 +49,7 @@ namespace SyriTix.View_Models
 
         private void Refresh()
         {
-            Task t = RefreshFoundInterfaces();
-            TaskHelper.HandleExceptions(t, "EthernetInterfaceFinderVM.Refresh()");
+            TaskHelper.HandleExceptions(RefreshFoundInterfaces(), "EthernetInterfaceFinderVM.Refresh()");
         }
 
         /// <summary>
@@ -79,14 +78,12 @@ namespace SyriTix.View_Models
             this.IsBusy = true;
 
             ReadOnlyCollection<WIZnetDeviceConfig> configs = null;
-            Func<ReadOnlyCollection<WIZnetDeviceConfig>> task = null;
 
             using (WIZnetCommunication wizNet = new WIZnetCommunication())
             {
-                if (task == null)
-                    task = () => { return configs = wizNet.Find(MainWindowVM.GATEWAY_SEARCH_CODE, 3000); };
-                await Task.Run(task);
+                await Task.Run(() => { return configs = wizNet.Find(MainWindowVM.GATEWAY_SEARCH_CODE, 3000); });
             }
+
 
             // Cleared after the await, back on the calling thread, so the bound list is not
             // changed from the worker thread and keeps old rows while the search runs.

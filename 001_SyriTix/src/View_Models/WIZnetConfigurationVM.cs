@@ -18,8 +18,8 @@ namespace SyriTix.View_Models
             this.CloseAction = closeAction;
             // The read runs in the background, so the fields stay empty and IsBusy is true until
             // the module answers.
-            Task t = this.ReadConfigurationFromIP(address);
-            TaskHelper.HandleExceptions(t, "WIZnetConfigurationVM.WIZnetConfigurationVM()");
+            TaskHelper.HandleExceptions(this.ReadConfigurationFromIP(address), "WIZnetConfigurationVM.WIZnetConfigurationVM()");
+
         }
 
         public WIZnetConfigurationVM(WIZnetDeviceConfig config, Action closeAction)
@@ -121,11 +121,11 @@ namespace SyriTix.View_Models
         {
             // Parse throws on malformed text before anything is written, so a bad entry leaves the
             // configuration unchanged.
-            System.Net.IPAddress tmp_ip, tmp_subnetmask;
+            System.Net.IPAddress parsedIPAddress, parsedSubnetMask;
             try
             {
-                tmp_ip = System.Net.IPAddress.Parse(this.IPAddress);
-                tmp_subnetmask = System.Net.IPAddress.Parse(this.SubnetMask);
+                parsedIPAddress = System.Net.IPAddress.Parse(this.IPAddress);
+                parsedSubnetMask = System.Net.IPAddress.Parse(this.SubnetMask);
             }
             catch (System.FormatException)
             {
@@ -138,23 +138,19 @@ namespace SyriTix.View_Models
             // but ignored.
             if (this.IPMethod == WIZnetIPMethod.Static)
             {
-                this.Configuration.LocalIPAddress = tmp_ip;
-                this.Configuration.SubnetMask = tmp_subnetmask;
+                this.Configuration.LocalIPAddress = parsedIPAddress;
+                this.Configuration.SubnetMask = parsedSubnetMask;
             }
 
-            Task t = this.WriteConfiguration();
-            TaskHelper.HandleExceptions(t, "WIZnetConfigurationVM.Write()");
+            TaskHelper.HandleExceptions(this.WriteConfiguration(), "WIZnetConfigurationVM.Write()");
         }
 
         async Task ReadConfigurationFromIP(System.Net.IPAddress address)
         {
             this.IsBusy = true;
-            Func<WIZnetDeviceConfig> task = null;
             using (WIZnetCommunication wizNet = new WIZnetCommunication())
             {
-                if (task == null)
-                    task = () => { return this.Configuration = wizNet.GetConfiguration(MainWindowVM.GATEWAY_SEARCH_CODE, address, 2000); };
-                await Task.Run(task);
+                await Task.Run(() => { return this.Configuration = wizNet.GetConfiguration(MainWindowVM.GATEWAY_SEARCH_CODE, address, 2000); });
             }
             this.IsBusy = false;
             // A null result means the module did not answer in time, so the dialog closes rather
@@ -169,20 +165,14 @@ namespace SyriTix.View_Models
         async Task WriteConfiguration()
         {
             this.IsBusy = true;
-            Action task = null;
-
             using (WIZnetCommunication wizNet = new WIZnetCommunication())
             {
-                if (task == null)
-                    task = () => { wizNet.SetConfiguration(MainWindowVM.GATEWAY_SEARCH_CODE, this.Configuration, true); };
-                await Task.Run(task);
+                await Task.Run(() => { wizNet.SetConfiguration(MainWindowVM.GATEWAY_SEARCH_CODE, this.Configuration, true); });
                 // Waits 3000 before reading back, giving the module time to apply the new
                 // settings.
                 await Task.Delay(3000);
-                Func<WIZnetDeviceConfig> task2 = null;
-                if (task2 == null)
-                    task2 = () => { return this.Configuration = wizNet.GetConfiguration(MainWindowVM.GATEWAY_SEARCH_CODE, this.Configuration.MACAddress, 2000); };
-                await Task.Run(task2);
+                await Task.Run(() => { return this.Configuration = wizNet.GetConfiguration(MainWindowVM.GATEWAY_SEARCH_CODE, this.Configuration.MACAddress, 2000); });
+
             }
             this.IsBusy = false;
             // A failed read-back leaves Configuration null, so the dialog closes instead of

@@ -154,9 +154,8 @@ namespace PelviLor.View_Models
                 if (false == rc.WaitForPromt(WAIT_FOR_PROMT_SEC*1000))
                     throw new Exception("Did not receive promt from repeater!");
 
-                uint sid = rc.GetSID();
+                SystemID = rc.GetSID().ToString();
 
-                SystemID = sid.ToString();
             }
             catch
             {

@@ -50,8 +50,8 @@ namespace NorvoRia.Communication {
     public PacketConnection(Socket socket) {
       this.socket = socket;
       if ((socket != null) && (socket.Connected)) {
-        Task t = ReceivePacketLoopAsync();
-        t.ContinueWith(task => OnExceptionOccured(task.Exception), TaskContinuationOptions.OnlyOnFaulted);
+        ReceivePacketLoopAsync().ContinueWith(task => OnExceptionOccured(task.Exception), TaskContinuationOptions.OnlyOnFaulted);
+
       }
     }
 
