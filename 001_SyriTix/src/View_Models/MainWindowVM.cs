@@ -55,7 +55,7 @@ namespace SyriTix.View_Models
             }
             set
             {
-                TabItem temp = _SelectedTabItem;
+                TabItem previousTab = _SelectedTabItem;
                 _SelectedTabItem = value;
 
                 // Entering the XML tab first pushes the field values into the document so the text
@@ -64,7 +64,7 @@ namespace SyriTix.View_Models
                 // tab does neither.
                 if (_SelectedTabItem == Window.tiXmlView)
                     writeXmlDoc();
-                if (temp == Window.tiXmlView)
+                if (previousTab == Window.tiXmlView)
                     updateXmlDoc(ConfigXmlDocText);
             }
         }

@@ -38,13 +38,14 @@ namespace WelvaLioServerToolsBase.Utils
                 return callback;
             }
 
-            return new TimerCallback(asyncResult =>
+            return new TimerCallback(state =>
             {
-                sc.Post(result =>
+                sc.Post(postedState =>
                 {
-                    callback(result);
-                }, asyncResult);
+                    callback(postedState);
+                }, state);
             });
+
         }
 
     }

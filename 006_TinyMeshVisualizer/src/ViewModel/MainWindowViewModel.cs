@@ -91,8 +91,7 @@ namespace TinyMeshVisualizer.ViewModel
         {
             // The task is not awaited here. Its exceptions are left to
             // TaskHelper.HandleExceptions, so the command returns at once.
-            var task = RefreshTask();
-            TaskHelper.HandleExceptions(task, nameof(MainWindowViewModel) + "." + "Refresh");
+            TaskHelper.HandleExceptions(RefreshTask(), nameof(MainWindowViewModel) + "." + "Refresh");
         }
 
         /// <summary>
@@ -147,17 +146,17 @@ namespace TinyMeshVisualizer.ViewModel
                     try
                     {
                         // unknown devices left?
-                        var observedLeft = vertexObserved.Where(kvp => !kvp.Value).ToArray();
+                        var unobservedDevices = vertexObserved.Where(kvp => !kvp.Value).ToArray();
                         // If the gateway reports no online devices, this exits on the first pass
                         // without asking for any path.
-                        if (observedLeft.Length == 0)
+                        if (unobservedDevices.Length == 0)
                         {
                             break;
                         }
-                        BusyText = $"{observedLeft.Length} of {vertexMap.Count} devices left";
+                        BusyText = $"{unobservedDevices.Length} of {vertexMap.Count} devices left";
 
                         // get path to random device
-                        var sourceAddress = observedLeft[rng.Next(0, observedLeft.Length)].Key;
+                        var sourceAddress = unobservedDevices[rng.Next(0, unobservedDevices.Length)].Key;
                         // The false argument is the opposite of the true that PingTask passes for
                         // the same call.
                         var path = await ServerConnection.GetTinyMeshPacketPath(sourceAddress, false);
@@ -365,8 +364,8 @@ namespace TinyMeshVisualizer.ViewModel
         /// </summary>
         private void Ping()
         {
-            var task = PingTask();
-            TaskHelper.HandleExceptions(task, nameof(MainWindowViewModel) + "." + "Ping");
+            TaskHelper.HandleExceptions(PingTask(), nameof(MainWindowViewModel) + "." + "Ping");
+
         }
 
         /// <summary>
@@ -388,23 +387,23 @@ namespace TinyMeshVisualizer.ViewModel
                 var split = input.Split('.');
                 if (split.Length == 3)
                 {
-                    ushort xid = 0, network = 0;
-                    uint node = 0;
-                    if (ushort.TryParse(split[0], out xid) &&
-                        ushort.TryParse(split[1], out network) &&
-                        uint.TryParse(split[2], out node))
+                    ushort driverTypeId = 0, driverVersion = 0;
+                    uint serialNumber = 0;
+                    if (ushort.TryParse(split[0], out driverTypeId) &&
+                        ushort.TryParse(split[1], out driverVersion) &&
+                        uint.TryParse(split[2], out serialNumber))
                     {
-                        // Only these four prefixes are mapped, each with network 1. For example,
+                        // Only these four prefixes are mapped, each with driver version 1. For example,
                         // "091.01.0023" gives 0x2_0000 + 23 = 131095. Any other prefix leaves the
                         // result at 0.
-                        if (xid == 90 && network == 1)
-                            result = 0x1_0000 + node;
-                        else if (xid == 91 && network == 1)
-                            result = 0x2_0000 + node;
-                        else if (xid == 31 && network == 1)
-                            result = 0x3_0000 + node;
-                        else if (xid == 92 && network == 1)
-                            result = 0x4_0000 + node;
+                        if (driverTypeId == 90 && driverVersion == 1)
+                            result = 0x1_0000 + serialNumber;
+                        else if (driverTypeId == 91 && driverVersion == 1)
+                            result = 0x2_0000 + serialNumber;
+                        else if (driverTypeId == 31 && driverVersion == 1)
+                            result = 0x3_0000 + serialNumber;
+                        else if (driverTypeId == 92 && driverVersion == 1)
+                            result = 0x4_0000 + serialNumber;
                     }
                 }
             }
