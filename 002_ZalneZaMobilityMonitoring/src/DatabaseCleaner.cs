@@ -15,7 +15,7 @@ namespace ZalneZa.MobilityMonitoring
 
         private static int isCleaning = 0;
 
-        public static void InitializeUnassignedFilesManagementTimer()
+        public static void InitializeCleanDatabaseTimer()
         {
             DispatcherTimer dispatcherTimer = new DispatcherTimer();
             dispatcherTimer.Interval = new TimeSpan(CleanDatabaseIntervalHours, 0, 0);

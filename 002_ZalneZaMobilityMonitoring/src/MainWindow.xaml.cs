@@ -283,7 +283,7 @@ namespace ZalneZa.MobilityMonitoring
 				if (!dataLayer.IsOtherClientDatabaseCleaner())
 				{
 					dataLayer.SetCurrentClientAsDatabaseCleaner();
-					DatabaseCleaner.InitializeUnassignedFilesManagementTimer();
+					DatabaseCleaner.InitializeCleanDatabaseTimer();
 					DatabaseCleaner.CleanDatabaseThreaded();
 				}
 			}
