@@ -190,7 +190,11 @@ namespace ZalneZa.MobilityMonitoring.Controls
         /// <param name="e">The <see cref="System.Windows.RoutedEventArgs"/> instance containing the event data.</param>
         private void OkButton_Click(object sender, RoutedEventArgs e)
         {
+            // A cleared date leaves the dialog open, as in ManageCommentWindow; From and To need both.
+            if (!UseCurrentView && (!fromDatePicker.SelectedDate.HasValue || !toDatePicker.SelectedDate.HasValue))
+                return;
             DialogResult = true;
+
         }
 
         /// <summary>
