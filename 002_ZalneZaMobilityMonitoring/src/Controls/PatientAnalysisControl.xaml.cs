@@ -584,9 +584,9 @@ DependencyProperty.Register("DisplaySmallChangeOfPosition", typeof(bool), typeof
             }
             System.Windows.Input.Mouse.OverrideCursor = Cursors.Wait;
 
-            // The date parts of the current start are combined with a fixed hour and treated as
-            // local time before conversion to UTC.
-            DateTime startDateTimeUTC = new DateTime(AnalysisStartedDate.ToLocalTime().Year, AnalysisStartedDate.ToLocalTime().Month, AnalysisStartedDate.ToLocalTime().Day, startHour, 0, 0).ToUniversalTime();
+            // The local date of the current start is combined with a fixed local hour before
+            // conversion to UTC.
+            DateTime startDateTimeUTC = AnalysisStartedDate.ToLocalTime().Date.AddHours(startHour).ToUniversalTime();
             // The end can fall on the next day. Night, for example, starts at 18:00 and with 16
             // hours ends at 10:00 the next morning.
             DateTime endDateTimeUTC = startDateTimeUTC.AddHours(durationHours);
@@ -606,7 +606,6 @@ DependencyProperty.Register("DisplaySmallChangeOfPosition", typeof(bool), typeof
                 // 130 and 700 pixels are reserved for the other header parts. For example, a
                 // 1200-pixel window leaves 370 pixels for the name.
                 patientNameTextBlock.MaxWidth = Configuration.MainWindow.Width - 130 - 700; //830
-
             }
             catch { }
         }

@@ -607,7 +607,7 @@ namespace ZalneZa.MobilityMonitoring.Controls
 
             Mouse.OverrideCursor = Cursors.Wait;
 
-            DateTime startDate = new DateTime(AnalysisStartedDate.ToLocalTime().Year, AnalysisStartedDate.ToLocalTime().Month, AnalysisStartedDate.ToLocalTime().Day, startHour, 0, 0).ToUniversalTime();
+            DateTime startDate = AnalysisStartedDate.ToLocalTime().Date.AddHours(startHour).ToUniversalTime();
             DateTime endDate = startDate.AddHours(durationHours);
 
             AnalysisStartedDate = startDate;
