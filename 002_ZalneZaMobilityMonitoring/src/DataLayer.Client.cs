@@ -76,7 +76,6 @@ namespace ZalneZa.MobilityMonitoring
             if (clientFromDatabase.Any())
             {
                 return clientFromDatabase.First();
-
             }
             return null;
         }

@@ -227,7 +227,6 @@ namespace ZalneZa.MobilityMonitoring
                 // Database name of the underlying store connection, used to look up the database
                 // in sys.databases.
                 return ((EntityConnection)DataEntities.Connection).StoreConnection.Database;
-
             }
         }
 

@@ -84,7 +84,6 @@ namespace SyriTix.View_Models
                 await Task.Run(() => { return configs = wizNet.Find(MainWindowVM.GATEWAY_SEARCH_CODE, 3000); });
             }
 
-
             // Cleared after the await, back on the calling thread, so the bound list is not
             // changed from the worker thread and keeps old rows while the search runs.
             this.InternalFoundInterfaces.Clear();

@@ -19,7 +19,6 @@ namespace SyriTix.View_Models
             // The read runs in the background, so the fields stay empty and IsBusy is true until
             // the module answers.
             TaskHelper.HandleExceptions(this.ReadConfigurationFromIP(address), "WIZnetConfigurationVM.WIZnetConfigurationVM()");
-
         }
 
         public WIZnetConfigurationVM(WIZnetDeviceConfig config, Action closeAction)
@@ -172,7 +171,6 @@ namespace SyriTix.View_Models
                 // settings.
                 await Task.Delay(3000);
                 await Task.Run(() => { return this.Configuration = wizNet.GetConfiguration(MainWindowVM.GATEWAY_SEARCH_CODE, this.Configuration.MACAddress, 2000); });
-
             }
             this.IsBusy = false;
             // A failed read-back leaves Configuration null, so the dialog closes instead of

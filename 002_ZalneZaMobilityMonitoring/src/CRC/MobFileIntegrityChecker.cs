@@ -50,7 +50,6 @@ namespace ZalneZa.MobilityMonitoring.CRC
                     // whether the file uses CRLF or LF.
                     string sLine = sr.ReadLine() + "\n";
                     byte[] bLine = cTempEnc.GetBytes(sLine);
-
                     int cbInBytes = cTempEnc.GetByteCount(sLine);
 
                     // Round up the length of string to a multiple of 4 by adding 0 (4 byte) blocks to the end of the string. From C standard

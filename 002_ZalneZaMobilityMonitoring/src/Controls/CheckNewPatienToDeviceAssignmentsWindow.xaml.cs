@@ -121,7 +121,6 @@ namespace ZalneZa.MobilityMonitoring.Controls
                 else
                 {
                     return this.DeviceId.Split(".".ToCharArray())[2];
-
                 }
 
             }

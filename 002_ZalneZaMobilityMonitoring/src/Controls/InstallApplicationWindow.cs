@@ -516,7 +516,6 @@ namespace ZalneZa.MobilityMonitoring.Controls
                     AllowImportFromDisk = false,
                     ClearUsbStickAfterImportDefault = defaultCShowSmallChangeOfPosition,
                     DatabaseVersion = Configuration.CurrentVersion.ToString(),
-
                     DisplayStartHour = startOperationalHour,
                     ShowSmallChangeOfPosition = defaultCShowSmallChangeOfPosition
                 });

@@ -194,7 +194,6 @@ namespace ZalneZa.MobilityMonitoring.Controls
             if (!UseCurrentView && (!fromDatePicker.SelectedDate.HasValue || !toDatePicker.SelectedDate.HasValue))
                 return;
             DialogResult = true;
-
         }
 
         /// <summary>

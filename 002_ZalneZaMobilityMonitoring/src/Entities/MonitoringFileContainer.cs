@@ -45,7 +45,6 @@ namespace ZalneZa.MobilityMonitoring
 			get 
 			{
 				return Date.ToLocalTime().ToString("d", System.Globalization.CultureInfo.CurrentCulture);
-
 			}
 		}
 	}

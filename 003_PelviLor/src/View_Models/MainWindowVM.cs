@@ -155,7 +155,6 @@ namespace PelviLor.View_Models
                     throw new Exception("Did not receive promt from repeater!");
 
                 SystemID = rc.GetSID().ToString();
-
             }
             catch
             {

@@ -51,7 +51,6 @@ namespace NorvoRia.Communication {
       this.socket = socket;
       if ((socket != null) && (socket.Connected)) {
         ReceivePacketLoopAsync().ContinueWith(task => OnExceptionOccured(task.Exception), TaskContinuationOptions.OnlyOnFaulted);
-
       }
     }
 

@@ -45,7 +45,6 @@ namespace WelvaLioServerToolsBase.Utils
                     callback(postedState);
                 }, state);
             });
-
         }
 
     }

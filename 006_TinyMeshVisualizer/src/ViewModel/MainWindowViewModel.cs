@@ -365,7 +365,6 @@ namespace TinyMeshVisualizer.ViewModel
         private void Ping()
         {
             TaskHelper.HandleExceptions(PingTask(), nameof(MainWindowViewModel) + "." + "Ping");
-
         }
 
         /// <summary>

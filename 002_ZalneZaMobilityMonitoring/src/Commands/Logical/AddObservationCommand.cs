@@ -43,8 +43,7 @@ namespace ZalneZa.MobilityMonitoring.Commands.Logical
                 }
                 try
                 {
-                    List<Observation>
- existingObservations = dataLayer.GetObservationsByPatientId(addObservationCommandParameter.PatientId, start, end);
+                    List<Observation> existingObservations = dataLayer.GetObservationsByPatientId(addObservationCommandParameter.PatientId, start, end);
                     bool doEdit = true;
                     // If observations already overlap the period, the user manages them in a
                     // dialog first; only an accepted dialog lets the new observation be added.

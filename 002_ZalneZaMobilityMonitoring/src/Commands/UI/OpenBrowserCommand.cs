@@ -38,7 +38,6 @@ namespace ZalneZa.MobilityMonitoring.Commands.UI
             // Take care for translatable websites..
             parameterURL = parameterURL.Replace("{!culture!}", LocalizationManager.CurrentUserMainCultureName);
 
-
             // The address is opened by the shell, which uses the system's default program for it.
             System.Diagnostics.Process.Start(parameterURL);
         }
