@@ -4,7 +4,7 @@ using Xunit;
 namespace TinyMeshVisualizer.Tests
 {
     /// <summary>
-    /// The graph classes the Refresh and Ping loops fill (the view model itself needs WPF), and their labels.
+    /// The graph classes the Refresh and Ping loops fill, and their labels.
     /// </summary>
     public class TinyMeshGraphTests
     {

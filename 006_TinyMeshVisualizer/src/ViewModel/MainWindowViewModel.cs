@@ -143,6 +143,9 @@ namespace TinyMeshVisualizer.ViewModel
                 // progress finishes before the loop ends.
                 while (!BusyCancelled)
                 {
+                    // A device whose path request fails is marked observed in the catch, so it is
+                    // not asked again.
+                    uint sourceAddress = 0;
                     try
                     {
                         // unknown devices left?
@@ -156,7 +159,7 @@ namespace TinyMeshVisualizer.ViewModel
                         BusyText = $"{unobservedDevices.Length} of {vertexMap.Count} devices left";
 
                         // get path to random device
-                        var sourceAddress = unobservedDevices[rng.Next(0, unobservedDevices.Length)].Key;
+                        sourceAddress = unobservedDevices[rng.Next(0, unobservedDevices.Length)].Key;
                         // The false argument is the opposite of the true that PingTask passes for
                         // the same call.
                         var path = await ServerConnection.GetTinyMeshPacketPath(sourceAddress, false);
@@ -218,13 +221,12 @@ namespace TinyMeshVisualizer.ViewModel
                         mainWindow.getGraphArea().GenerateGraph(true, true, true);
                         mainWindow.getGraphArea().ShowAllEdgesLabels(true);
                         mainWindow.getZoomControl().ZoomToFill();
-                        // Thread.Sleep blocks the calling thread for 800 ms on every iteration.
-                        // When that thread is the UI thread, the window does not respond during
-                        // the pause.
-                        System.Threading.Thread.Sleep(800);
+                        // The 800 ms pause is awaited, so the UI thread stays free for Cancel.
+                        await Task.Delay(800);
                     }
                     catch
                     {
+                        vertexObserved[sourceAddress] = true;
                     }
                 }
 
