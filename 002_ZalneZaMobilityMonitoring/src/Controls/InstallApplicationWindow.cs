@@ -24,8 +24,9 @@ namespace ZalneZa.MobilityMonitoring.Controls
         /// <summary>Stores the number of current done tasks</summary>
         int currentDoneTasks = 0;
 
-        /// <summary>Constant string containing the SQL-Server password</summary>
-        private readonly string SQLSERVER_SA_PASSWORD = "<SQLSERVER_SA_PASSWORD>";
+        /// <summary>The sa password, made anew for each installation: the program signs in with Windows
+        /// authentication, never as sa</summary>
+        private readonly string SQLSERVER_SA_PASSWORD = NewSqlServerSaPassword();
 
         /// <summary>Wait Time after each update transaction is done</summary>
         protected readonly int DB_UPDATE_TSK_WAIT_TIME = 250;
@@ -224,7 +225,10 @@ namespace ZalneZa.MobilityMonitoring.Controls
                 installProcess.StartInfo.UseShellExecute = false;
                 installProcess.StartInfo.CreateNoWindow = true;
 
-                installProcess.StartInfo.Arguments = "/ConfigurationFile=\"" + sqlConfigFilePath + "\" /SAPWD=\"" + SQLSERVER_SA_PASSWORD + "\"";
+                // The sa password goes into the configuration file, not onto the command line that other
+                // users can read.
+                File.AppendAllText(sqlConfigFilePath, "SAPWD=\"" + SQLSERVER_SA_PASSWORD + "\"" + Environment.NewLine);
+                installProcess.StartInfo.Arguments = "/ConfigurationFile=\"" + sqlConfigFilePath + "\"";
 
                 installProcess.Start();
                 installProcess.StandardOutput.ReadToEnd();
@@ -239,6 +243,15 @@ namespace ZalneZa.MobilityMonitoring.Controls
                 CloseWindow(false);
                 return;
             }
+        }
+
+        /// <summary>18 random bytes in Base64; the fixed end gives each character class of the password policy.</summary>
+        private static string NewSqlServerSaPassword()
+        {
+            byte[] randomBytes = new byte[18];
+            using (var rng = new System.Security.Cryptography.RNGCryptoServiceProvider())
+                rng.GetBytes(randomBytes);
+            return Convert.ToBase64String(randomBytes) + "#1aA";
         }
 
         #endregion SQL-Download
